@@ -1,0 +1,12 @@
+namespace VelbeTo
+{
+    using System;
+
+    [Serializable]
+    public enum Bonus
+    {
+        Grenade,
+        Shockwave,
+        blink
+    }
+}

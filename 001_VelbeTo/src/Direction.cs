@@ -1,0 +1,13 @@
+namespace VelbeTo
+{
+    /// <summary>
+    /// Four cardinal movement directions.
+    /// </summary>
+    public enum Direction
+    {
+        Up,
+        Down,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,184 @@
+namespace VelbeTo
+{
+    using Microsoft.Xna.Framework;
+    using System;
+
+    /// <summary>
+    /// Keeps every living player on screen by averaging positions and zooming out as they spread.
+    /// </summary>
+    internal class MultiplayerCamera : Camera
+    {
+        private PlayerManager playerManager;
+        private float maxScale = 1f;
+        private float minScale = 0.7f;
+
+        public MultiplayerCamera(PlayerManager playerManager, int Width, int Height) : base(Width, Height)
+        {
+            this.playerManager = playerManager;
+        }
+
+        private bool CheckIfPlayerInCamera(PlayerInstance player)
+        {
+            // Missing or dead players always count as inside.
+            return ((player == null) || (player.Dead || this.RectangleInsideOfCameraBounds(new RectangleF(player.Position.X - (player.Character.FrameSize.X / 2f), player.Position.Y - (player.Character.FrameSize.Y / 2f), player.Character.FrameSize.X, player.Character.FrameSize.Y))));
+        }
+
+        private bool CheckIfAllPlayersInCamera()
+        {
+            bool flag = true;
+            PlayerInstance player = this.playerManager.Player1;
+            if ((player != null) && !this.CheckIfPlayerInCamera(player))
+            {
+                flag = false;
+            }
+            player = this.playerManager.Player2;
+            if ((player != null) && !this.CheckIfPlayerInCamera(player))
+            {
+                flag = false;
+            }
+            player = this.playerManager.Player3;
+            if ((player != null) && !this.CheckIfPlayerInCamera(player))
+            {
+                flag = false;
+            }
+            player = this.playerManager.Player4;
+            if ((player != null) && !this.CheckIfPlayerInCamera(player))
+            {
+                flag = false;
+            }
+            return flag;
+        }
+
+        private Vector2 AveragePlayerPosition()
+        {
+            float x = 0f;
+            float y = 0f;
+            float num3 = 0f;
+            if ((this.playerManager.Player1 != null) && this.playerManager.Player1.Alive)
+            {
+                x += this.playerManager.Player1.Position.X;
+                y += this.playerManager.Player1.Position.Y;
+                num3 += 1f;
+            }
+            if ((this.playerManager.Player2 != null) && this.playerManager.Player2.Alive)
+            {
+                x += this.playerManager.Player2.Position.X;
+                y += this.playerManager.Player2.Position.Y;
+                num3 += 1f;
+            }
+            if ((this.playerManager.Player3 != null) && this.playerManager.Player3.Alive)
+            {
+                x += this.playerManager.Player3.Position.X;
+                y += this.playerManager.Player3.Position.Y;
+                num3 += 1f;
+            }
+            if ((this.playerManager.Player4 != null) && this.playerManager.Player4.Alive)
+            {
+                x += this.playerManager.Player4.Position.X;
+                y += this.playerManager.Player4.Position.Y;
+                num3 += 1f;
+            }
+            // Tests only the X sum, so live players whose X positions sum to zero also keep the
+            // current position.
+            if (x == 0f)
+            {
+                return this.Position;
+            }
+            return new Vector2(x / num3, y / num3);
+        }
+
+        private float UpdateScale()
+        {
+            float distance;
+            float num2;
+            float num3 = 0f;
+            int num4 = 0;
+
+            if ((this.playerManager.Player1 != null) && this.playerManager.Player1.Alive)
+            {
+                num3 = Vector2.Distance(this.playerManager.Player1.Position, base.Position);
+                num4++;
+            }
+            if ((this.playerManager.Player2 != null) && this.playerManager.Player2.Alive)
+            {
+                distance = Vector2.Distance(this.playerManager.Player2.Position, base.Position);
+                if (distance > num3)
+                {
+                    num3 = distance;
+                }
+                num4++;
+            }
+            if ((this.playerManager.Player3 != null) && this.playerManager.Player3.Alive)
+            {
+                distance = Vector2.Distance(this.playerManager.Player3.Position, base.Position);
+                if (distance > num3)
+                {
+                    num3 = distance;
+                }
+                num4++;
+            }
+            if ((this.playerManager.Player4 != null) && this.playerManager.Player4.Alive)
+            {
+                distance = Vector2.Distance(this.playerManager.Player4.Position, base.Position);
+                if (distance > num3)
+                {
+                    num3 = distance;
+                }
+                num4++;
+            }
+            // Quadratic zoom in the farthest player's distance from the camera centre: 0 gives
+            // 1.25, 500 gives 0.675; then clamped to 0.7 to 1.
+            num2 = (0.0000013f*((float) System.Math.Pow((double) num3, 2.0))) - (0.0018f*num3) + 1.25f;
+            if (num2 > this.maxScale)
+            {
+                num2 = this.maxScale;
+            }
+            else if (num2 < this.minScale)
+            {
+                num2 = this.minScale;
+            }
+            // A single live player always gets full scale.
+            if (num4 == 1)
+            {
+                return this.maxScale;
+            }
+            return num2;
+        }
+
+        private void UpdateCameraPosition()
+        {
+            Vector2 vector = this.AveragePlayerPosition();
+            Vector2 position = base.Position;
+            float scale = base.Scale;
+            // Each axis is tried on its own and rolled back if any player would leave view, so one
+            // axis can still follow when the other cannot.
+            base.Position = new Vector2(vector.X, base.Position.Y);
+            float num3 = this.UpdateScale();
+            base.Scale = num3;
+            if (!this.CheckIfAllPlayersInCamera())
+            {
+                base.Position = new Vector2(position.X, base.Position.Y);
+                base.Scale = scale;
+            }
+            base.Position = new Vector2(base.Position.X, vector.Y);
+            base.Scale = num3;
+            if (!this.CheckIfAllPlayersInCamera())
+            {
+                base.Position = new Vector2(base.Position.X, position.Y);
+                base.Scale = scale;
+            }
+        }
+
+        public override void SetCamera()
+        {
+            base.SetCamera();
+            base.Position = this.AveragePlayerPosition();
+        }
+
+        public override void Update(GameTime gametime)
+        {
+            base.Update(gametime);
+            this.UpdateCameraPosition();
+        }
+    }
+}

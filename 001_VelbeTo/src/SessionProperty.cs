@@ -1,0 +1,11 @@
+namespace VelbeTo
+{
+    /// <summary>
+    /// Keys for session properties.
+    /// </summary>
+    public enum SessionProperty
+    {
+        GameMode,
+        PrivateGame
+    }
+}

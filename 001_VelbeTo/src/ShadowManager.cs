@@ -1,0 +1,49 @@
+using Microsoft.Xna.Framework.Graphics;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+
+
+namespace VelbeTo
+{
+    public class ShadowManager
+    {
+        private Color ambientLight = new Color(0, 0, 0);
+        private List<Light> lights = new List<Light>();
+        private GraphicsDevice device;
+
+        public ShadowManager()
+        {
+            
+
+
+        }
+
+        public void LoadContent(GraphicsDevice device)
+        {
+            this.device = device;
+        }
+
+        /// <summary>
+        /// Main draw method.
+        /// </summary>
+        public void DrawLightMap()
+        {
+            //Time to draw
+            device.Clear (ambientLight);
+
+		    // Turn on alpha writes
+            device.RenderState.ColorWriteChannels = ColorWriteChannels.Alpha;
+
+		    // These blend settings stay on the device after this method returns and will affect
+		    // later draws until something resets them.
+		    device.RenderState.CullMode = CullMode.None;
+            device.RenderState.AlphaBlendEnable = true;
+            device.RenderState.DestinationBlend = Blend.Zero;
+            device.RenderState.SourceBlend = Blend.One;
+
+        }
+
+
+
+    }
+}

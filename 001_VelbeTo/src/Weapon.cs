@@ -1,0 +1,12 @@
+namespace VelbeTo
+{
+    using System;
+
+    [Serializable]
+    public enum Weapon
+    {
+        Pistol,
+        Shotgun,
+        Rifle
+    }
+}
