@@ -15,7 +15,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using ZombieLibrary;
 using ZombieGameEditor;
 using ZombieGameEditor.StateManagement;
 

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using ZombieGameEditor;
-using ZombieLibrary;
 
 namespace VelbeTo
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
-using ZombieLibrary;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace ZombieGameEditor

@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using ZombieLibrary;
 
 namespace ZombieGameEditor
 {
@@ -525,7 +524,7 @@ namespace ZombieGameEditor
         /// </summary>
         /// <param name="sourceRect">Selects the right rectangle on the tilesheet.</param>
         /// <param name="origin">REgulates the rotation of the animation.</param>
-        public void FindActivityAnimation( out Rectangle sourceRect, out Vector2 origin)
+        public void FindActivityAnimation( ref Rectangle sourceRect, ref Vector2 origin)
         {
             // The source rectangle is only recalculated after the frame has changed, so repeated
             // draw calls on the same frame reuse the cached value.

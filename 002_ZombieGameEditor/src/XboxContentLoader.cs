@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Content.Pipeline;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
@@ -131,7 +130,7 @@ namespace ZombieGameEditor
         ItemSprites.Add(item.Key, manager.Load<Texture2D>(contentPath + "/WorldObjectSheets/" + item.Key));
         // Weapons also need their bullet texture; it goes into the same dictionary keyed by bullet
         // name.
-        if (item.Value.InteractiveType == Item.InteractiveObjectType.Weapon)
+        if (item.Value.InteractiveType == interactiveObjectType.Weapon)
         {
           // Add throws if two weapons share a bullet name or a bullet name equals an item key, so
           // bullet names must be unique across items.
