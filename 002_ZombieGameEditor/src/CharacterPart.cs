@@ -48,8 +48,8 @@ namespace ZombieGameEditor
         public CharacterPart() { }
 
         /// <summary>
-        /// Copies the part type, name and frame size, and queues "Stand" on the copy so it starts
-        /// in a standing pose. The offset is not copied here.
+        /// Copies the part type, name, frame size and offset, and queues "Stand" on the copy so it
+        /// starts in a standing pose.
         /// </summary>
         public override WorldObject CopyWorldObject(WorldObject newWorldObject)
         {
@@ -57,6 +57,7 @@ namespace ZombieGameEditor
             newCharacterPart.partType = this.partType;
             newCharacterPart.name = name;
             newCharacterPart.frameSize = frameSize;
+            newCharacterPart.offset = offset;
             newCharacterPart.AddAnimationToCurrentKeys("Stand");
 
             return newCharacterPart;

@@ -335,7 +335,7 @@ namespace ZombieGameEditor
         [ContentSerializerIgnore]
         public int NumBulletsOnPickUp
         {
-            get { return numberOfBulletsFired; }
+            get { return numBulletsOnPickUp; }
         }
 
         [ContentSerializerIgnore]

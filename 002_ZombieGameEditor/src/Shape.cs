@@ -278,10 +278,8 @@ namespace ZombieGameEditor
             #endregion
 
             #region intlization
-            // Here setVectors runs before thisShapeType is set, so it sees the default value
-            // (rectangle) and, for a circle, writes all four slots using wrap-around edges.
-            setVectors();
             this.thisShapeType = shape;
+            setVectors();
             SetDrawableVertecies();
             this.center = origin;
             SetNormals();
@@ -335,8 +333,6 @@ namespace ZombieGameEditor
             #endregion
 
             #region intlization
-            // This overload sets the type before setVectors, so for a circle it takes the branch
-            // that leaves the last vector slot unset.
             this.thisShapeType = shape;
             this.center = origin;
             setVectors();
@@ -539,7 +535,7 @@ namespace ZombieGameEditor
                         }
                         else {
                             prjVec3.X = 0;
-                            prjVec3.X = 0;
+                            prjVec3.Y = 0;
                         }
                         prjVec.X = prjVec3.X;
                         prjVec.Y = prjVec3.Y;
@@ -768,7 +764,7 @@ namespace ZombieGameEditor
                 // The circle's four radius points make a closed square and slot 4 is skipped; this
                 // needs vectors.Length to be 4 for the wrap to hit index 3.
                 for (int i = 0; i < this.vertexs.Length - 1; i++) {
-                    if (i != this.vectors.Length - 2)
+                    if (i != this.vectors.Length - 1)
                         vectors[i] = this.vertexs[i + 1].Position - this.vertexs[i].Position;
                     else vectors[i] = this.vertexs[0].Position - this.vertexs[i].Position;
                 }

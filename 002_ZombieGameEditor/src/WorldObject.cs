@@ -397,15 +397,7 @@ namespace ZombieGameEditor
 
             foreach (Animation equalAnimation in this.animations.Values)
             {
-                // Removing from FrameOrder while enumerating it throws InvalidOperationException
-                // as soon as an animation contains this frame id.
-                foreach (int equalFrame in equalAnimation.FrameOrder)
-                {
-                    if (equalFrame == frame.ID)
-                    {
-                        equalAnimation.FrameOrder.Remove(equalFrame);
-                    }
-                }
+                equalAnimation.FrameOrder.RemoveAll(equalFrame => equalFrame == frame.ID);
             }
 
         }
@@ -488,9 +480,7 @@ namespace ZombieGameEditor
         /// <param name="slideNum">The slide number (order number in the animation)</param>
         public void RemoveSlide(string key, int slideNum)
         {
-            // This removes the first slide holding the same frame id, which is not always the
-            // slide at slideNum when an id repeats.
-            this.animations[key].FrameOrder.Remove(this.animations[key].FrameOrder[slideNum]);
+            this.animations[key].FrameOrder.RemoveAt(slideNum);
         }
 
         /// <summary>
@@ -666,13 +656,13 @@ namespace ZombieGameEditor
             // here, so frames never wrap onto a second row.
             currentSourceRect = new Rectangle(0, 0, (int)frameSize.X, (int)frameSize.Y);
 
-            // If an ID matches a later index, the scan can convert twice; with no match, the raw
-            // ID is used as the column.
+            // With no match, the raw ID is used as the column.
             for (int i = 0; i < objectFrames.Count; i++)
             {
                 if (currentFrameID == objectFrames[i].ID)
                 {
                     currentFrameID = i;
+                    break;
                 }
             }
 
@@ -888,11 +878,9 @@ namespace ZombieGameEditor
                 }
             }
             // Reset the Test Flag
-            for (int x = 0; x < temp.Count; x++)
+            for (int x = 0; x < collidingWith.Count; x++)
             {
-                // Only the last batch in temp is reset; shapes returned by earlier bounds keep the
-                // flag set and are skipped by later checks until some other code resets them.
-                temp[x].TestedByWorldObject = false;
+                collidingWith[x].TestedByWorldObject = false;
             }
             return collidingWith;
         }
@@ -926,10 +914,9 @@ namespace ZombieGameEditor
                 }
             }
             // Reset the Test Flag
-            for (int x = 0; x < temp.Count; x++)
+            for (int x = 0; x < collidingWith.Count; x++)
             {
-                // As above, only the shapes from the last bound tested have their flag cleared.
-                temp[x].TestedByWorldObject = false;
+                collidingWith[x].TestedByWorldObject = false;
             }
             return collidingWith;
         }
