@@ -105,7 +105,7 @@ namespace VelbeTo
             base.HandleInput(keyboardInput);
 
             // Player makes Selection
-            if (keyboardInput.ButtonPressed(null, Buttons.A) == false && SelectionItems.Count > 0)
+            if (keyboardInput.ButtonPressed(null, Buttons.A) == true && SelectionItems.Count > 0)
             {
                 foreach (SelectionItem selection in selectionItems)
                 {
@@ -141,7 +141,7 @@ namespace VelbeTo
             }
 
             // B activates every Back or Resume item, whichever item is selected.
-            if (keyboardInput.ButtonPressed(null, Buttons.B) == false)
+            if (keyboardInput.ButtonPressed(null, Buttons.B) == true)
             {
                 foreach (SelectionItem selection in selectionItems)
                 {

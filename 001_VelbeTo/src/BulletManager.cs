@@ -124,7 +124,7 @@ namespace VelbeTo
             // The template bullet is copied onto a fresh bullet placed at the player's position
             // and tagged to the player team, so each shot owns its own range, damage and distance
             // counters.
-            Bullet newBullet = (Bullet)bullet.CopyWorldObject(new Bullet(map, player.Position, Bullet.BulletTeam.Players));
+            Bullet newBullet = (Bullet)bullet.CopyWorldObject(new Bullet(map, player.Position, Bullet.BulletTeam.Player));
             newBullet.BonusDamage = bonusDamage;
             // The muzzle offset is rotated by the player's aiming rotation, not by the fired
             // angle, so a spread angle changes the flight direction but not where the shot
@@ -156,7 +156,7 @@ namespace VelbeTo
         {
             // Zombie bullets start at the AI's centre with no muzzle offset and keep the
             // template's bonus damage and player instance.
-            Bullet newBullet = (Bullet)bullet.CopyWorldObject(new Bullet(map, ai.Position, Bullet.BulletTeam.Zombies));
+            Bullet newBullet = (Bullet)bullet.CopyWorldObject(new Bullet(map, ai.Position, Bullet.BulletTeam.Zombie));
             newBullet.Rotate(angle);
             this.bullets.Add(newBullet);
         }
@@ -224,7 +224,7 @@ namespace VelbeTo
             bool collision = false;
             // Only the team picks the test; player bullets ignore players and zombie bullets
             // ignore AIs, so there is no friendly fire.
-            if (bullet.Team == Bullet.BulletTeam.Players)
+            if (bullet.Team == Bullet.BulletTeam.Player)
             {
                 if (HumanBulletCollisionSingle(bullet, moveto))
                     collision = true;
@@ -356,7 +356,7 @@ namespace VelbeTo
                     if (tempAInstance.Health <= 0.0f)
                     {
                         // An AI type with no branch here drops no body but still gives the kill.
-                        if (tempAInstance.AiParameters.aIType == AIType.Zombie)
+                        if (tempAInstance.AiParameters.aIType == AIType.RegZom)
                         {
                             effectManager.AddNewBody(new Effect(tempAInstance.Position, Game1.DataManager.ZombieBody, ((AI)tempWO).Rotation));
                         }

@@ -10,12 +10,6 @@ using Microsoft.Xna.Framework.Net;
 namespace VelbeTo
 {
     #region CreateGame
-    enum GameSetupType
-    {
-        None,
-        SplitScreen,
-        LiveGame
-    }
     /// <summary>
     /// Lobby screen that lets local players pick characters and toggle ready, lets the host cycle
     /// maps, and runs the online start countdown. It also drives the PlayerTable and PlayerInfo
@@ -181,7 +175,7 @@ namespace VelbeTo
                 }
             }
 
-            if (TheCurrentScreenState == CurrentScreenState.Closing && CurrentManager.Screens.Contains(MenuScreenList_t["ProfileEditScreen"]) == false)
+            if (TheCurrentScreenState == CurrentScreenState.Closing && CurrentManager.Screens.Contains(MenuScreenList_t["ProfileEditScreen"]))
                 MenuScreenList_t["ProfileEditScreen"].TheCurrentScreenState = CurrentScreenState.Closing;
 
             // A Hidden lobby becomes Active again once ProfileEditScreen is no longer on the
@@ -247,10 +241,9 @@ namespace VelbeTo
                     for (int j = 0; j < networkComp.TheNetworkSession.LocalGamers.Count; j++)
                     {
                         // Players are matched between LocalGamersPlaying and the session's
-                        // LocalGamers by gamertag. The ready flag flips when ButtonPressed for Y
-                        // returns false.
+                        // LocalGamers by gamertag. The ready flag flips when Y is pressed.
                         if (networkComp.TheNetworkSession.LocalGamers[j].Gamertag == networkComp.LocalGamersPlaying[i].Gamertag &&
-                            keyboardInput.ButtonPressed(networkComp.LocalGamersPlaying[i].PlayerIndex, Buttons.Y) == false)
+                            keyboardInput.ButtonPressed(networkComp.LocalGamersPlaying[i].PlayerIndex, Buttons.Y) == true)
                         {
                             if (networkComp.TheNetworkSession.LocalGamers[j].IsReady == false)
                             {
@@ -305,9 +298,9 @@ namespace VelbeTo
             {
                 foreach (SignedInGamer player in networkComp.LocalGamersPlaying)
                 {
-                    if (keyboardInput.ButtonPressed(player.PlayerIndex, Buttons.X) ==false )
+                    if (keyboardInput.ButtonPressed(player.PlayerIndex, Buttons.X) == true)
                     {
-                        // The branch runs when ButtonPressed for X returns false. CharCounter is
+                        // The branch runs when X is pressed. CharCounter is
                         // indexed by PlayerIndex, 0 to 3, which matches the four-slot array.
                         PlayerTag thePlayer = (PlayerTag)player.Tag;
                         //increase the counter
@@ -339,7 +332,7 @@ namespace VelbeTo
 
                 // Leaving is skipped while PlayerInfo is on the screen list. Only indexes that
                 // belong to a playing local gamer can leave.
-                if ((keyboardInput.ButtonPressed(((PlayerIndex)i), Buttons.B) == false 
+                if ((keyboardInput.ButtonPressed(((PlayerIndex)i), Buttons.B) == true
                     && !CurrentManager.Screens.Contains(MenuScreenList_t["PlayerInfo"])) &&
                     playerActive)
                 {
@@ -364,7 +357,7 @@ namespace VelbeTo
                         }
                     }
 
-                    if (keyboardInput.ButtonPressed(((PlayerIndex)i), Buttons.RightShoulder) == false && playerActive)
+                    if (keyboardInput.ButtonPressed(((PlayerIndex)i), Buttons.RightShoulder) == true && playerActive)
                     {
                         // Maps step forward with wraparound. With 4 maps, index 3 goes to index 0.
                         for (int j = 0; j < mapList.Count; j++)
@@ -384,7 +377,7 @@ namespace VelbeTo
 
                     }
 
-                    if (keyboardInput.ButtonPressed(((PlayerIndex)i), Buttons.LeftShoulder) == false && playerActive)
+                    if (keyboardInput.ButtonPressed(((PlayerIndex)i), Buttons.LeftShoulder) == true && playerActive)
                     {
                         // Maps step backward with wraparound. With 4 maps, index 0 goes to index
                         // 3.

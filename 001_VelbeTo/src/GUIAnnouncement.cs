@@ -41,9 +41,7 @@ namespace VelbeTo
             base.Update(gameTime);
             if (image.Texture != null)
             {
-                // Counts real time instead of game time, so the timing runs even when game time
-                // does not advance.
-                elapsed += (float)gameTime.ElapsedRealTime.TotalSeconds;
+                elapsed += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                 if (elapsed > duration)
                 {

@@ -125,7 +125,7 @@ namespace VelbeTo
     }
 
     /// <summary>
-    /// Shows one tip that fades in over 2 s, stays until 11 s of real time have passed since it was
+    /// Shows one tip that fades in over 2 s, stays until 11 s have passed since it was
     /// shown, then fades out over 2 s.
     /// </summary>
     public class GUITipDisplay : GUIItem
@@ -197,8 +197,7 @@ namespace VelbeTo
 
             if (activated)
             {
-                // Display time uses real time, while the fade uses game time.
-                elapsedTime += gameTime.ElapsedRealTime;
+                elapsedTime += gameTime.ElapsedGameTime;
 
                 if (elapsedTime > displayTime)
                     DeactivateTip();

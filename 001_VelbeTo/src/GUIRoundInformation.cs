@@ -49,7 +49,7 @@ namespace VelbeTo
             {
                 // A fade-in starts only when no fade is running and the label is fully hidden, so
                 // it is not restarted on every frame of the break.
-                if (breakTime.Status.Status == GUIStatus.GUIItemStatus.Normal && breakTime.Alpha == 0f)
+                if (breakTime.Status.Status == GUIFadeStatus.GUIStatus.Static && breakTime.Alpha == 0f)
                 {
                     breakTime.Status = new GUIStatusFade(transitionTime, 0f, 1f);
                     breakTimeText.Status = new GUIStatusFade(transitionTime, 0f, 1f);
@@ -59,7 +59,7 @@ namespace VelbeTo
             {
                 // A fade-out starts only when the label is idle and still visible, and it mirrors
                 // the fade-in check.
-                if (breakTime.Status.Status == GUIStatus.GUIItemStatus.Normal && breakTime.Alpha != 0f)
+                if (breakTime.Status.Status == GUIFadeStatus.GUIStatus.Static && breakTime.Alpha != 0f)
                 {
                     breakTime.Status = new GUIStatusFade(transitionTime, 1f, 0f);
                     breakTimeText.Status = new GUIStatusFade(transitionTime, 1f, 0f);
@@ -68,7 +68,7 @@ namespace VelbeTo
 
             // Values change only while no fade is running, so the numbers stay fixed during a
             // fade.
-            if (breakTimeText.Status.Status == GUIStatus.GUIItemStatus.Normal)
+            if (breakTimeText.Status.Status == GUIFadeStatus.GUIStatus.Static)
             {
                 // Single digits get a leading space so they occupy about two characters, as 10
                 // does, which keeps the label from shifting against its fixed offset; for example,

@@ -80,7 +80,7 @@ namespace VelbeTo
 
             // The same handler method is attached here and detached in UnloadContent. Delegates to
             // the same method on the same instance compare equal, so the removal works.
-            MediaPlayer.ActiveSongChanged += new EventHandler(MediaPlayer_ActiveSongChanged);
+            MediaPlayer.ActiveSongChanged += new EventHandler<EventArgs>(MediaPlayer_ActiveSongChanged);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace VelbeTo
             {
                 musicSong.Dispose();
             }
-            MediaPlayer.ActiveSongChanged -= new EventHandler(MediaPlayer_ActiveSongChanged);
+            MediaPlayer.ActiveSongChanged -= new EventHandler<EventArgs>(MediaPlayer_ActiveSongChanged);
         }
 
         /// <summary>

@@ -180,17 +180,17 @@ namespace VelbeTo
 
             // The map layers are drawn with blending off, as an opaque base for everything drawn
             // later.
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None, camera.ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque, transformMatrix: camera.ViewTransformationMatrix());
             mapLayerManager.Render(spriteBatch, camera);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, camera.ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, transformMatrix: camera.ViewTransformationMatrix());
             barrierManager.RenderBarriersWithNoBounds(camera, spriteBatch);
             effectManager.RenderOnTextureBackground(spriteBatch, camera);
             effectManager.RenderBodies(spriteBatch, camera);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, camera.ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, transformMatrix: camera.ViewTransformationMatrix());
             barrierManager.Render(spriteBatch, camera);
             spriteBatch.End();
 
@@ -203,7 +203,7 @@ namespace VelbeTo
             
             base.DrawMain(gameTime);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, camera.ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, transformMatrix: camera.ViewTransformationMatrix());
             itemManager.Render(spriteBatch,camera,gameTime);   
             playerManager.Render(spriteBatch, camera,gameTime);
             aiManager.Render(spriteBatch,camera);
@@ -220,7 +220,7 @@ namespace VelbeTo
             base.DrawGUI(gameTime);
 
             // Drawn without the camera transform, so the GUI stays in screen space.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
             DebugManager.RenderGUI(spriteBatch, camera);
             guiManager .Render(spriteBatch);
             spriteBatch.End();
@@ -230,7 +230,7 @@ namespace VelbeTo
         {
             base.DrawForeGround(gameTime);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, camera.ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, transformMatrix: camera.ViewTransformationMatrix());
             barrierManager.RenderOverhead(spriteBatch, camera);
             DebugManager.RenderOverlay(spriteBatch, camera);
             itemManager.RenderInterface(spriteBatch,camera);

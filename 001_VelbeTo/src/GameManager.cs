@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using ProjectMercury;
 using ProjectMercury.Emitters;
-using ProjectMercury.Controllers;
 using ProjectMercury.Modifiers;
 using ZombieGameEditor;
+using RalsaRix2;
 
 namespace VelbeTo
 {
@@ -50,7 +50,7 @@ namespace VelbeTo
             base.HandleInput(keyboardInput);
 
             //profiling
-            if ((int)keyboardInput.ButtonPressed(null, Microsoft.Xna.Framework.Input.Buttons.Back) == 0)
+            if (keyboardInput.ButtonPressed(null, Microsoft.Xna.Framework.Input.Buttons.Back) == true)
             {
                 Profile.ResetBins();
                 profiling = true;

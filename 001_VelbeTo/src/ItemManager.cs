@@ -119,9 +119,9 @@ namespace VelbeTo
             for (int i = unSpawnedItems.Count - 1; i >= 0; i--)
             {
                 
-                // Adds only the whole-seconds component of real elapsed time, so short frames add
+                // Adds only the whole-seconds component of elapsed time, so short frames add
                 // 0.
-                unSpawnedItems[i].RemovalTime += time.ElapsedRealTime.Seconds;
+                unSpawnedItems[i].RemovalTime += time.ElapsedGameTime.Seconds;
 
                 if (unSpawnedItems[i].RemovalTime > 25)
                 {
@@ -348,36 +348,36 @@ namespace VelbeTo
                 itemToGive.SpawnPointOwner.Spawner.PickupFromSpawnPoint(itemToGive.SpawnPointOwner);
 
                 // Now do something with the weapon...
-                if (itemToGive.InteractiveType == interactiveObjectType.Item)
+                if (itemToGive.InteractiveType == interactiveObjectType.Weapon)
                 {
                     // Its a weapon!
                     playerInstance.Equip(itemToGive);
                     managedItems.Remove(itemToGive);
 
                 }
-                else if (itemToGive.InteractiveType == interactiveObjectType.Consumeable)
+                else if (itemToGive.InteractiveType == interactiveObjectType.Consumable)
                 {
-                    if (itemToGive.Consumable == consumableType.DamageBoost)
+                    if (itemToGive.Consumable == consumableType.Damage)
                     {
                         // Resetting the timer restarts the boost window when another boost is
                         // taken.
                         playerInstance.BonusDamTimer = 0;
                         playerInstance.BonusDamage = itemToGive.ImprovmentValue;
                     }
-                    else if (itemToGive.Consumable == consumableType.Health)
+                    else if (itemToGive.Consumable == consumableType.Life)
                     {
                         playerInstance.Health += itemToGive.ImprovmentValue;
                     }
-                    else if (itemToGive.Consumable == consumableType.SpeedBoost)
+                    else if (itemToGive.Consumable == consumableType.MovementSpeed)
                     {
                         // Better to do it hard than so choppy...
                         playerInstance.MoveSpeedMod = 1.6f;
                         playerInstance.BonusMoveSpeedTimer = 0;
                     }
-                    else if (itemToGive.Consumable == consumableType.WhimpyHealth)
+                    else if (itemToGive.Consumable == consumableType.Life)
                     {
                     }
-                    else if (itemToGive.Consumable == consumableType.AmmoBoost)
+                    else if (itemToGive.Consumable == consumableType.Ammo)
                     {
                         // Ammo comes from re-equipping the current weapon; with no weapon nothing
                         // happens.

@@ -112,7 +112,7 @@ namespace VelbeTo
 
             // Both flags are reset each time the screen transitions on, so a stale sign-in from an
             // earlier visit is not processed.
-            if (TheCurrentScreenState == CurrentScreenState.TransitionOn)
+            if (TheCurrentScreenState == CurrentScreenState.Opening)
             {
                 gameStarting = false;
                 playerSigningIn = false;

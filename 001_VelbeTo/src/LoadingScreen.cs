@@ -110,7 +110,7 @@ namespace VelbeTo
             // Pulses brightness between 0.4 and 1.0.
             this.colorFader = (((float)Math.Sin(this.loadAnimationTimer.TotalSeconds * 4.0)) * 0.3f) + 0.7f;
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
             if (InstrucCounter == 0)
             {
                 spriteBatch.Draw(this.Shot1, new Rectangle(0, 0, (int)x.X, (int)x.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
@@ -198,7 +198,7 @@ namespace VelbeTo
             // Converts Stopwatch ticks to TimeSpan ticks, 10,000,000 per second; multiplying first
             // keeps precision for short intervals.
             TimeSpan span = TimeSpan.FromTicks((num2 * 0x989680L) / Stopwatch.Frequency);
-            return new GameTime(this.loadStartTime.TotalRealTime + span, span, this.loadStartTime.TotalGameTime + span, span);
+            return new GameTime(this.loadStartTime.TotalGameTime + span, span);
         }
 
         private void DrawLoadAnimation(GameTime gameTime)

@@ -243,9 +243,8 @@ namespace VelbeTo
             base.Draw(gameTime);
 
             //start drawing
-            SpriteBatch.Begin(SpriteBlendMode.AlphaBlend,
-                SpriteSortMode.BackToFront,
-                SaveStateMode.None);
+            SpriteBatch.Begin(SpriteSortMode.BackToFront,
+                BlendState.NonPremultiplied);
 
             //draw all the screens
             foreach (GameScreen screen in screens)

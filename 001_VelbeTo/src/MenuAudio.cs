@@ -44,7 +44,7 @@ namespace VelbeTo
             //music
             music.Add(this.Content.Load<SoundEffect>(@"gameAudioFiles/Music/music3"));
 
-            MediaPlayer.ActiveSongChanged += new EventHandler(MediaPlayer_ActiveSongChanged);
+            MediaPlayer.ActiveSongChanged += new EventHandler<EventArgs>(MediaPlayer_ActiveSongChanged);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace VelbeTo
             base.UnloadContent();
 
             //detach
-            MediaPlayer.ActiveSongChanged -= new EventHandler(MediaPlayer_ActiveSongChanged);
+            MediaPlayer.ActiveSongChanged -= new EventHandler<EventArgs>(MediaPlayer_ActiveSongChanged);
         }
 
         /// <summary>

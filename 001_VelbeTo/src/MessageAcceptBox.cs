@@ -148,7 +148,7 @@ namespace VelbeTo
 
            if (includeAccept)
             {
-                String acceptTest = Strings._a;
+                String acceptTest = Strings.Accept;
                 // With retry offered, the accept label changes to the new-profile text.
                 if (includeRetry)
                     acceptTest = Strings.StartNewProfile;

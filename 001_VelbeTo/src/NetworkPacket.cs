@@ -6,9 +6,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.GamerServices;
 
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-
 using ProjectMercury.Emitters;
 using ProjectMercury.Modifiers;
 using ProjectMercury.Renderers;
@@ -164,7 +161,7 @@ namespace VelbeTo
         public static void MapChange(LocalNetworkGamer gamer, string currentMap)
         {
             PacketWriter packetWriter = new PacketWriter();
-            packetWriter.Write((byte)PacketType.MapChange);
+            packetWriter.Write((byte)PacketType.Map);
             packetWriter.Write(currentMap);
             gamer.SendData(packetWriter, SendDataOptions.Reliable);
         }

@@ -16,7 +16,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using ZombieGameEditor;
-using ZombieGameEditor.StateManagement;
 
 namespace VelbeTo
 {

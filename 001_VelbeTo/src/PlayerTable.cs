@@ -115,7 +115,7 @@ namespace VelbeTo
                                 (PlayerTag)networkComp.TheNetworkSession.LocalGamers[i].Tag;
                             // Players with no team are stacked from y = 160 and all others from y
                             // = 450, each row 30 pixels below the last.
-                            if (playerTag.playerTeam == Team.None || playerTag.playerTeam == Team.Undecided)
+                            if (playerTag.playerTeam == Team.Undecided)
                             {
                                 SelectionItems[j].ItemPosition =
                                     new Vector2(position, startHeight);
@@ -321,8 +321,8 @@ namespace VelbeTo
                                 new Color(Color.Gray, transitionMovementPercent / 200f), 0f, new Vector2(0, 0),
                                 SpriteEffects.None, 0.6f);
                 }
-                // Voice icons are skipped when hosting and in trial mode.
-                if (gameSetup != GameSetupType.Host && !Guide.IsTrialMode)
+                // Voice icons are skipped in a local game and in trial mode.
+                if (gameSetup != GameSetupType.LocalGame && !Guide.IsTrialMode)
                 {
                     foreach (SelectionItem item in SelectionItems)
                     {

@@ -132,10 +132,8 @@ namespace VelbeTo
                 }
             }
 
-            // real elapsed time is used, so the round clock keeps running even if game time is
-            // slowed
-            gameTime = gameTime.Add(time.ElapsedRealTime);
-            roundTime -= time.ElapsedRealTime;
+            gameTime = gameTime.Add(time.ElapsedGameTime);
+            roundTime -= time.ElapsedGameTime;
         }
 
         /// <summary>
@@ -144,7 +142,7 @@ namespace VelbeTo
         /// <param name="time"></param>
         public void UpdatePlayersDead(GameTime time)
         {
-            timeAfterGameOver += (float)time.ElapsedRealTime.TotalSeconds;
+            timeAfterGameOver += (float)time.ElapsedGameTime.TotalSeconds;
             
             // strictly greater, so EndGame is called on every frame after the wait has passed, not
             // just once
@@ -166,7 +164,7 @@ namespace VelbeTo
                 EnterState(GameStatus.RoundGoing);
             }
 
-            gap = gap.Subtract(time.ElapsedRealTime);
+            gap = gap.Subtract(time.ElapsedGameTime);
         }
 
         /// <summary>

@@ -238,7 +238,7 @@ namespace VelbeTo
             for (int i = 0; i < 4; i++)
             {
                 // Enable the popup menu for gameplay
-                if (keyboardInput.ButtonPressed((PlayerIndex)i, Buttons.Start) == false)
+                if (keyboardInput.ButtonPressed((PlayerIndex)i, Buttons.Start) == true)
                 {
                     // Pausing is allowed only when no menu screen is loaded and no popup is
                     // already showing.

@@ -61,7 +61,7 @@ namespace VelbeTo
 
             // The searching flag allows only one BeginFind at a time. Pressing Y or closing the
             // screen clears it, so the next Update starts a new search.
-            if ((this.TheCurrentScreenState == CurrentScreenState.Active || this.TheCurrentScreenState == CurrentScreenState.Inactive)
+            if ((this.TheCurrentScreenState == CurrentScreenState.Active || this.TheCurrentScreenState == CurrentScreenState.Hidden)
                 && !this.searching)
             {
                 this.stateobj = "Get Available NetworkGames";

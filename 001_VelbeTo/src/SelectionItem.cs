@@ -89,7 +89,7 @@ namespace VelbeTo
         /// either screen may be null; itemActivated uses the null pattern to decide between closing
         /// only, opening only, or swapping
         /// </summary>
-        public SelectionItem(string text, bool isSelected, GameScreen screenToBeOpened, GameScreen screenToBeClosed, bool isRestrictedInTrial)
+        public SelectionItem(string text, bool isSelected, GameScreen screenToBeOpened, GameScreen screenToBeClosed, bool isRestrictedInTrial = false)
         {
             this.text = text;
             this.isSelected = isSelected;

@@ -32,14 +32,14 @@ namespace VelbeTo
             device.Clear (ambientLight);
 
 		    // Turn on alpha writes
-            device.RenderState.ColorWriteChannels = ColorWriteChannels.Alpha;
+            BlendState blendState = new BlendState { ColorWriteChannels = ColorWriteChannels.Alpha };
 
 		    // These blend settings stay on the device after this method returns and will affect
 		    // later draws until something resets them.
-		    device.RenderState.CullMode = CullMode.None;
-            device.RenderState.AlphaBlendEnable = true;
-            device.RenderState.DestinationBlend = Blend.Zero;
-            device.RenderState.SourceBlend = Blend.One;
+		    device.RasterizerState = RasterizerState.CullNone;
+            blendState.ColorDestinationBlend = blendState.AlphaDestinationBlend = Blend.Zero;
+            blendState.ColorSourceBlend = blendState.AlphaSourceBlend = Blend.One;
+            device.BlendState = blendState;
 
         }
 

@@ -81,7 +81,7 @@ namespace VelbeTo
                 this.ScreenManager.IntroOver = true;
                 this.TheCurrentScreenState = CurrentScreenState.Closing;
                 // The menu reopened depends on the setup type that was last chosen.
-                if (this.ScreenManager.GameSetupType_t == GameSetupType.SinglePlayer || this.ScreenManager.GameSetupType_t == GameSetupType.Tutorial)
+                if (this.ScreenManager.GameSetupType_t == GameSetupType.LocalGame || this.ScreenManager.GameSetupType_t == GameSetupType.Tutorial)
                 {
                     this.MenuScreenList_t["MainMenu"].CurrentManager.AddScreen(this.MenuScreenList_t["MainMenu"]);
                 }

@@ -66,8 +66,7 @@ namespace VelbeTo
         {
             base.HandleInput(keyboardInput);
 
-            // Zero is the value treated as an A press for a null player.
-            if (keyboardInput.ButtonPressed(null, Buttons.A) == 0)
+            if (keyboardInput.ButtonPressed(null, Buttons.A) == true)
             {
                 foreach (SelectionItem item in SelectionItems)
                 {

@@ -10,11 +10,6 @@ using Microsoft.Xna.Framework.Input;
 namespace VelbeTo
 {
     /// <summary>
-    /// Container for what column is selected
-    /// </summary>
-    enum Column { left, center, right };
-
-    /// <summary>
     /// Containing the assigned team members.
     /// </summary>
     internal class TeamSelectionScreen : MenuItem

@@ -66,9 +66,7 @@ namespace VelbeTo
         {
             base.HandleInput(keyboardInput);
 
-            // The comparison is against zero, not a boolean; whatever ButtonPressed returns for a
-            // null player, zero is the value treated as an A press here.
-            if (keyboardInput.ButtonPressed(null, Buttons.A) == 0)
+            if (keyboardInput.ButtonPressed(null, Buttons.A) == true)
             {
                 foreach (SelectionItem item in SelectionItems)
                 {
