@@ -53,7 +53,7 @@ namespace VelbeTo
             }
 		}
 
-		public override void HandleInput(Blood_On_The_Dance_Floor.KeyboardInput keyboardInput)
+		public override void HandleInput(KeyboardInput keyboardInput)
 		{
 			base.HandleInput(keyboardInput);
 		}

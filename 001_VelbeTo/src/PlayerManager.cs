@@ -171,13 +171,13 @@ namespace VelbeTo
         {
             UpdatePlayerState(instance, 
                 keyboardInput.LeftThumbStick(instance.PlayerIndex),
-                keyboardInput.ButtonPressed(instance.PlayerIndex, Buttons.A),
-                keyboardInput.ButtonPressed(instance.PlayerIndex, Buttons.RightTrigger),
-                keyboardInput.ButtonPressed(instance.PlayerIndex, Buttons.X),
+                keyboardInput.ButtonPressState(instance.PlayerIndex, Buttons.A),
+                keyboardInput.ButtonPressState(instance.PlayerIndex, Buttons.RightTrigger),
+                keyboardInput.ButtonPressState(instance.PlayerIndex, Buttons.X),
                 keyboardInput.RightThumbStick(instance.PlayerIndex),
-                keyboardInput.ButtonPressed(instance.PlayerIndex, Buttons.LeftStick),
-                keyboardInput.ButtonPressed(instance.PlayerIndex, Buttons.Y),
-                keyboardInput.ButtonPressed(instance.PlayerIndex, Buttons.LeftTrigger));
+                keyboardInput.ButtonPressState(instance.PlayerIndex, Buttons.LeftStick),
+                keyboardInput.ButtonPressState(instance.PlayerIndex, Buttons.Y),
+                keyboardInput.ButtonPressState(instance.PlayerIndex, Buttons.LeftTrigger));
         }
 
         public void UpdatePlayerState(PlayerInstance instance, Vector2 movement,
@@ -186,29 +186,29 @@ namespace VelbeTo
         {
             // Sprint and aim react only to edges, so holding the button does not restart them
             // every frame.
-            if (sprintActivated == PressState.JustHeld)
+            if (sprintActivated == PressState.JustPressed)
                 instance.Sprint();
             else if (sprintActivated == PressState.JustReleased)
                 instance.StopSprint();
             instance.SetMoveDirection(movement);
-            if (aim == PressState.JustHeld)
+            if (aim == PressState.JustPressed)
                 instance.StartAiming();
             else if (aim == PressState.JustReleased)
                 instance.EndAiming();
             instance.SetAimDirection(facing);
 
-            if (pickup == PressState.JustHeld)
+            if (pickup == PressState.JustPressed)
                 instance.PickUp();
-            if (reload == PressState.JustHeld)
+            if (reload == PressState.JustPressed)
                 instance.Reload();
 
             // Fire is sent on every held frame, and StopFire on every frame it is not held.
-            if (fire == PressState.Held || fire == PressState.JustHeld)
+            if (fire == PressState.Held || fire == PressState.JustPressed)
                 instance.Fire();
             else 
                 instance.StopFire();
 
-            if (revive == PressState.JustHeld)
+            if (revive == PressState.JustPressed)
                 instance.ReviveAttempt(camera);
         }
 
