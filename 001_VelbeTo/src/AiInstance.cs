@@ -182,9 +182,8 @@ namespace VelbeTo
                     this.aiParameters.health = this.MaxHealth;
                     return;
                 }
-                // Exactly zero passes this check, stores 0 and sets the hit flag, but leaves alive
-                // as it was; only a negative value clears alive.
-                if (value < 0)
+                // Zero or below stores 0 and clears alive.
+                if (value <= 0)
                 {
                     this.aiParameters.health = 0.0f;
                     this.aiParameters.alive = false;

@@ -49,12 +49,9 @@ namespace VelbeTo
                     this.map.InteractiveLayerBarriers[i].Update((float) gameTime.ElapsedGameTime.TotalSeconds);
                 }
             }
-            // The visibility test reads the interactive list at the overhead index, so the
-            // overhead layer must never hold more entries than the interactive list, or this
-            // throws.
             for (int j = 0; j < this.map.OverheadLayer.Count; j++)
             {
-                if (this.map.InteractiveLayerBarriers[j].Visible)
+                if (this.map.OverheadLayer[j].Visible)
                 {
                     this.map.OverheadLayer[j].Update((float) gameTime.ElapsedGameTime.TotalSeconds);
                 }

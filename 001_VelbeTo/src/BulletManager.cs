@@ -337,6 +337,7 @@ namespace VelbeTo
                 {
 
                     tempAInstance = aiManager.GetZombie(((AI)tempWO).Instance);
+                    bool wasAlive = tempAInstance.Alive;
                     // Damage is the bullet's base damage times the bonus multiplier; 20 damage at
                     // 1.5 removes 30 health. The Health setter clamps below zero to 0 and marks
                     // the AI dead.
@@ -351,9 +352,8 @@ namespace VelbeTo
                     if (tempAInstance.numberOfSplats < 3)
                         this.effectManager.AddEffect(this.effectManager.CreateRandomSmallBloodSplat(bullet.Center));
 
-                    // Health can already be zero from an earlier hit, so every later hit on a dead
-                    // AI adds another body and another kill.
-                    if (tempAInstance.Health <= 0.0f)
+                    // Only the hit that kills the AI adds a body and a kill.
+                    if (wasAlive && !tempAInstance.Alive)
                     {
                         // An AI type with no branch here drops no body but still gives the kill.
                         if (tempAInstance.AiParameters.aIType == AIType.RegZom)

@@ -346,7 +346,7 @@ namespace VelbeTo
                     {
                         // This key is lowercase, unlike the "Stand" and "Walk" keys used for the
                         // other parts.
-                        hands.AddAnimationToCurrentKeys("stand");
+                        hands.AddAnimationToCurrentKeys("Stand");
                     }
                     break;
                 // Standing state
@@ -385,7 +385,7 @@ namespace VelbeTo
                     }
                     else
                     {
-                        hands.AddAnimationToCurrentKeys("stand");
+                        hands.AddAnimationToCurrentKeys("Stand");
                     }
                     break;
                 // Running state

@@ -398,7 +398,9 @@ namespace VelbeTo
                     }
 
                     // The chosen map is written back on every pass of the loop, so ScreenManager
-                    // always holds the current selection.
+                    // always holds the current selection; the other machines hear of a change.
+                    if (ScreenManager.CurrentMap != mapSelected)
+                        NetworkPacket.MapChange(networkComp.TheNetworkSession.LocalGamers[0], mapSelected);
                     ScreenManager.CurrentMap = mapSelected;
                 }
             }

@@ -84,7 +84,7 @@ namespace VelbeTo
                 else
                 {
                     alpha -= fadeRate;
-                    color = new Color(color, alpha);
+                    color = new Color(color, alpha / 255);
                 }
             }
         }

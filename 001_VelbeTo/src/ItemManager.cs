@@ -57,10 +57,8 @@ namespace VelbeTo
         /// </summary>
         public void Update(GameTime time)
         {
-            // The 1000 limit and the chosen shape are not reset between players, so a later player
-            // only gets a prompt for something nearer than the best distance found so far.
-            float perferedDistance = 1000;
-            ObjectShape prefered = null;
+            float perferedDistance;
+            ObjectShape prefered;
             closeEnoughItems.Clear();
 
             // Check items close by.
@@ -68,6 +66,9 @@ namespace VelbeTo
             {
                 if (playerInstance.Alive)
                 {
+                    // Each player gets his own nearest shape within 1000.
+                    perferedDistance = 1000;
+                    prefered = null;
 
                     availItems = playerInstance.Character.CheckBoundsCollision(playerInstance.Position);
 

@@ -557,6 +557,26 @@ namespace VelbeTo
                 NetworkComponent.Create(ScreenManager, NetworkSession.Create(NetworkSessionType.PlayerMatch,
                     ScreenManager.MaxLocalGamers, ScreenManager.MaxGamers[gameMode], 0, networkSessionProperties));
             }
+            // A System Link search goes on in the search screen.
+            else if (gameSetup == GameSetupType.SystemLinkSearch)
+            {
+                SelectionItem search = new SelectionItem(Strings.JoinGame, false, MenuScreenList_t["SearchLocalGames"], this);
+                search.itemActivated();
+                return;
+            }
+            // A Live match and an invite go on in their callbacks, which close this popup.
+            else
+            {
+                SaveGameWarning saveGameWarning = (SaveGameWarning)ScreenManager.PopupList["SaveGameWarning"];
+                saveGameWarning.Message = gameSetup == GameSetupType.LiveGame ? Strings.Searching : Strings.Loading;
+                saveGameWarning.CurrentManager.AddScreen(saveGameWarning);
+                if (gameSetup == GameSetupType.LiveGame)
+                    NetworkSession.BeginFind(NetworkSessionType.PlayerMatch, ScreenManager.MaxLocalGamers,
+                        networkSessionProperties, new AsyncCallback(FindLiveSession), null);
+                else
+                    NetworkSession.BeginJoinInvited(localGamersPlaying, new AsyncCallback(JoinNetworkSession), null);
+                return;
+            }
 
             // Find the sessions component.
             NetworkComponent networkSessionComponent2 = NetworkComponent.FindSessionComponent(this.ScreenManager.Game);
@@ -678,6 +698,8 @@ namespace VelbeTo
 
             NetworkComponent.Create(ScreenManager, NetworkSession.Create(NetworkSessionType.PlayerMatch,
                     ScreenManager.MaxLocalGamers, ScreenManager.MaxGamers[gameMode], 0, networkSessionProperties));
+            NetworkComponent.FindSessionComponent(ScreenManager.Game).LocalGamersPlaying = localGamersPlaying;
+            SelectionItems[0].itemActivated();
         }
 
         /// <summary>

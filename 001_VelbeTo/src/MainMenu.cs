@@ -27,13 +27,14 @@ namespace VelbeTo
                 // Trial mode offers the tutorial in place of the local game.
                 if (Guide.IsTrialMode)
                 {
-                    this.SelectionItems.Add(new SelectionItem(Strings.Tutorial, false, this.MenuScreenList_t["JoinGameSignIn"], this));
+                    this.SelectionItems.Add(new SelectionItem(Strings.Tutorial, true, this.MenuScreenList_t["JoinGameSignIn"], this));
                 }
                 else
                 {
                     this.SelectionItems.Add(new SelectionItem(Strings.LocalGame, true, this.MenuScreenList_t["JoinGameSignIn"], this, true));
                 }
-                this.SelectionItems.Add(new SelectionItem(Strings.Controls, true, this.ScreenManager.PopupList["ControlsPopup"], null));
+                this.SelectionItems.Add(new SelectionItem(Strings.Multiplayer, false, this.MenuScreenList_t["Multiplayer"], this, true));
+                this.SelectionItems.Add(new SelectionItem(Strings.Controls, false, this.ScreenManager.PopupList["ControlsPopup"], null));
                 
                 this.SelectionItems.Add(new SelectionItem(Strings.Options, false, this.MenuScreenList_t["Options"], this));
                 this.SelectionItems.Add(new SelectionItem(Strings.Exit, false, this.MenuScreenList_t["StartButton"], this));

@@ -86,8 +86,7 @@ namespace VelbeTo
                 //update music playback as option might have changed
                 if (musicEffect.State == SoundState.Playing)
                 {
-                    // while playing, volume follows the option at /100, while PlaySound starts it
-                    // at /150, so the level changes on the first update
+                    // while playing, volume follows the option at /100, as PlaySound starts it
                     musicEffect.Volume = ScreenManager.MusicVolume / 100f;
                 }
                 else if (musicEffect.State == SoundState.Stopped)
@@ -158,7 +157,7 @@ namespace VelbeTo
             {
                 soundEffect = music[RandomHelper.Random.Next(music.Count)].CreateInstance();
                 soundEffect.Play();
-                soundEffect.Volume = ScreenManager.MusicVolume / 150f;
+                soundEffect.Volume = ScreenManager.MusicVolume / 100f;
 
                 // the old song is disposed only after the new one starts; it is not stopped first
                 if (musicEffect != null && !musicEffect.IsDisposed)
@@ -170,7 +169,7 @@ namespace VelbeTo
 
             soundEffect = soundEffects[name].CreateInstance();
             soundEffect.Play();
-            soundEffect.Volume = ScreenManager.SoundEffectsVolume / 150f;
+            soundEffect.Volume = ScreenManager.SoundEffectsVolume / 100f;
             activeSoundEffects.Add(soundEffect);
 
         }

@@ -110,6 +110,10 @@ namespace VelbeTo
                         case PacketType.GameStartTimer:
                             GameStartTimer(sender);
                             break;
+
+                        case PacketType.Map:
+                            MapChange(sender);
+                            break;
                     }
                 }
             }

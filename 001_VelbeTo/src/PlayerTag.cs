@@ -98,23 +98,22 @@ namespace VelbeTo
         string title = rankTable[PlayerRank.ZombieFodder];
 
         // Thresholds triple per step (50, 150, 450, 1350, 4050, 12150) and are checked highest
-        // first, so the first match wins; e.g. 500 kills gives TheHunter.
+        // first, so the first match wins; e.g. 500 kills gives SuperSurvivor.
         if (saveData.zombiesKilled > 12150)
         {
             title = rankTable[PlayerRank.CantTouchThisSt];
         }
         else if (saveData.zombiesKilled > 4050) 
         {
-            // TheHunter sits below SuperSurvivor here, unlike the order the table is built in.
             title = rankTable[PlayerRank.LateNightDistroyer];
         }
         else if (saveData.zombiesKilled > 1350) 
         {
-            title = rankTable[PlayerRank.SuperSurvivor];
+            title = rankTable[PlayerRank.TheHunter];
         }
         else if (saveData.zombiesKilled > 450) 
         {
-            title = rankTable[PlayerRank.TheHunter];
+            title = rankTable[PlayerRank.SuperSurvivor];
         }
         else if (saveData.zombiesKilled > 150) 
         {

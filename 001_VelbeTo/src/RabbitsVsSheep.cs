@@ -33,7 +33,6 @@ namespace VelbeTo
         {
             base.LoadContent();
             mapLayerManager.LoadMap(map);
-            guiManager.LoadPlayerWindows(playerManager);
             // Made after base.LoadContent, which is expected to have set up the managers passed
             // in; Update must not run before this, since roundManager is null until then.
             roundManager = new RoundManager(itemManager, gameAudio, aiManager, networkComponent,

@@ -113,12 +113,12 @@ namespace VelbeTo
         /// <param name="time"></param>
         public void UpdateRoundGoing(GameTime time)
         {
-            // this check does not return, so the round timer below still runs in the same frame
-            // after entering PlayersDead
+            // once everyone is dead the round stops here, so a round end cannot overwrite game over
             if (CheckIfAllDead())
             {
                 aiManager.PlayersAreAllDead();
                 EnterState(GameStatus.PlayersDead);
+                return;
             }
 
             if (roundTime.TotalSeconds <= 0)
@@ -196,8 +196,7 @@ namespace VelbeTo
             aiManager.AISpeed = AIZombieSpeed;
             aiManager.ZombiesToSpawn = (int)AIZombieNumber;
 
-            // trial mode gets tougher zombies on top of the normal values; NewRound later
-            // overwrites ZombiesToSpawn, so only the health bonus lasts
+            // trial mode gets tougher zombies on top of the normal values
             if (Guide.IsTrialMode)
             {
                 aiManager.AIMaxHealth += 0.15f;
@@ -219,7 +218,7 @@ namespace VelbeTo
 
             // fewer zombies for small groups: with 7 zombies, one player faces 5 and two players
             // face 6; three or four players get the full count
-            int zombieNumber = (int)AIZombieNumber;
+            int zombieNumber = aiManager.ZombiesToSpawn;
             int playerCount = 0;
             playerCount = playerManager.PlayerInstances.Count;
             switch (playerCount)

@@ -185,9 +185,11 @@ namespace VelbeTo
             if (!initialized)
             {
                 // Starting in trial mode forces a fresh menu once, through the same path used when
-                // trial status changes.
+                // trial status changes; otherwise the first menu is created here, once loaded.
                 if (Guide.IsTrialMode)
                     ForceLoadMenu();
+                else
+                    CreateMenu();
 
                 initialized = true;
             }
@@ -372,8 +374,6 @@ namespace VelbeTo
         /// </summary>
         public void ForceLoadMenu()
         {
-            UnloadGameContent();
-
             // Only the newest MainMenuEntry has its audio cleared, before all screens are removed.
             for (int i = screens.Count - 1; i >= 0; i--)
             {
@@ -384,6 +384,8 @@ namespace VelbeTo
                     break;
                 }
             }
+
+            UnloadGameContent();
 
             for (int i = screens.Count - 1; i >= 0; i--)
             {
