@@ -10,31 +10,26 @@ namespace VelbeTo
     using ZombieGameEditor;
 
     /// <summary>
-    /// Tutorial pages paged with A and B while the game is built; a second thread keeps drawing and
-    /// polling input meanwhile.
+    /// Tutorial pages paged with A and B while the game is built; the popup layer draws them over
+    /// the game and keeps the game from updating meanwhile (MonoGame draws and reads input on the
+    /// game's own thread only).
     /// </summary>
     internal class LoadingScreen : GameScreen
     {
-        private GamePadState[] state;
-        private GamePadState[] prevState;
         private bool delay = false;
-        private Thread backgroundThread;
-        private EventWaitHandle backgroundThreadExit;
-        private GraphicsDevice graphicsDevice;
         private Texture2D Shot1;
         private Texture2D Shot2;
         private Texture2D Shot3;
         private Texture2D Shot4;
         private Texture2D aButton;
-        private GameTime loadStartTime;
         private TimeSpan loadAnimationTimer;
         private int InstrucCounter = 0;
 
         private float colorFader = 1f;
 
         /// <summary>
-        /// Blocks inside the constructor: the game is built on the calling thread while the worker
-        /// draws, then waits until the player pages past the last tutorial before returning.
+        /// Shows the first page on the popup layer and builds the game; the pages stay until the
+        /// player pages past the last tutorial.
         /// </summary>
         private LoadingScreen(ScreenManager screenManager, GameTime gameTime)
         {
@@ -46,36 +41,9 @@ namespace VelbeTo
             this.Shot3 = base.ScreenManager.Game.Content.Load<Texture2D>("TutorialAiming");
             this.Shot4 = base.ScreenManager.Game.Content.Load<Texture2D>("TutorialController");
             this.aButton = base.ScreenManager.Game.Content.Load<Texture2D>("ButtonImages\\xboxControllerButtonA");
-            // Both arrays start from the current pads so a button already held on entry does not
-            // count as a new press.
-            this.state = new GamePadState[4];
-            this.prevState = new GamePadState[4];
-            for (int i = 0; i < 4; i++)
-            {
-                this.state[i] = GamePad.GetState((PlayerIndex) i);
-                this.prevState[i] = GamePad.GetState((PlayerIndex) i);
-            }
-            this.backgroundThread = new Thread(new ThreadStart(this.BackgroundWorkerThread));
-            this.backgroundThreadExit = new ManualResetEvent(false);
-            this.graphicsDevice = screenManager.GraphicsDevice;
-            if (this.backgroundThread != null)
-            {
-                this.loadStartTime = gameTime;
-                this.backgroundThread.Start();
-            }
-            // Runs on this thread while the worker thread presents frames to the same graphics
-            // device.
+            this.CurrentManager = (Manager) screenManager.PopupList["PopupInitializer"];
+            this.CurrentManager.AddScreen(this);
             base.ScreenManager.CreateGame(base.ScreenManager.CurrentMap);
-            // Returns only after the A button has been pressed past page four, even if the game
-            // finished building earlier.
-            while (!this.delay)
-            {
-                Thread.Sleep(200);
-            }
-            this.backgroundThreadExit.Set();
-            this.backgroundThread.Join();
-            // Keeps the long load from reaching the first game frame as one huge elapsed time.
-            base.ScreenManager.Game.ResetElapsedTime();
         }
 
         public static void Load(ScreenManager screenManager, GameTime gameTime)
@@ -110,7 +78,7 @@ namespace VelbeTo
             // Pulses brightness between 0.4 and 1.0.
             this.colorFader = (((float)Math.Sin(this.loadAnimationTimer.TotalSeconds * 4.0)) * 0.3f) + 0.7f;
 
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
+            // The popup layer's batch is already begun, BackToFront with non-premultiplied alpha.
             if (InstrucCounter == 0)
             {
                 spriteBatch.Draw(this.Shot1, new Rectangle(0, 0, (int)x.X, (int)x.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
@@ -138,95 +106,43 @@ namespace VelbeTo
             {
                 spriteBatch.DrawString(spriteFont, message, position, color);
             }
-            
-            spriteBatch.End();
         }
 
-        private void BackgroundWorkerThread()
+        public override void Update(GameTime gameTime)
         {
-            long startTimestamp = Stopwatch.GetTimestamp();
-            // Waits about 33 ms between frames, roughly 30 per second, until the constructor
-            // signals exit.
-            while (!this.backgroundThreadExit.WaitOne(0x21, false))
+            base.Update(gameTime);
+            // Once the A button has been pressed past page four the game goes on.
+            if (this.delay)
             {
-                GameTime gameTime = this.GetGameTime(ref startTimestamp);
-                this.DrawLoadAnimation(gameTime);
-                this.UpdateNetworkSession(gameTime);
-                this.HandleInput();
+                this.CurrentManager.RemoveScreen(this);
+                // Keeps the long load from reaching the first game frame as one huge elapsed time.
+                base.ScreenManager.Game.ResetElapsedTime();
             }
         }
 
-        private void HandleInput()
+        public override void HandleInput(KeyboardInput keyboardInput)
         {
-            for (int i = 0; i < 4; i++)
+            // Counts a press only on the up-to-down edge, so a held button turns one page. Any
+            // of the four pads can page.
+            if (keyboardInput.ButtonPressed(null, Buttons.A))
             {
-                this.prevState[i] = this.state[i];
-                this.state[i] = GamePad.GetState((PlayerIndex) i);
-            }
-            for (int i = 0; i < 4; i++)
-            {
-                // Counts a press only on the up-to-down edge, so a held button turns one page. Any
-                // of the four pads can page.
-                if (this.state[i].IsButtonDown(Buttons.A) && this.prevState[i].IsButtonUp(Buttons.A))
+                InstrucCounter += 1;
+                if (InstrucCounter >= 4)
                 {
-                    InstrucCounter += 1;
-                    if (InstrucCounter >= 4)
-                    {
-                        delay = true;
-                    }
-                }
-                if (this.state[i].IsButtonDown(Buttons.B) && this.prevState[i].IsButtonUp(Buttons.B))
-                {
-                    // Going back is blocked once the last page is passed, so the exit flag cannot
-                    // be undone.
-                    if (InstrucCounter > 0)
-                    {
-                        if (delay == false)
-                        {
-                            InstrucCounter -= 1;
-                        }
-                    }
+                    delay = true;
                 }
             }
-        }
-
-        private GameTime GetGameTime(ref long lastTime)
-        {
-            long timestamp = Stopwatch.GetTimestamp();
-            long num2 = timestamp - lastTime;
-            lastTime = timestamp;
-            // Converts Stopwatch ticks to TimeSpan ticks, 10,000,000 per second; multiplying first
-            // keeps precision for short intervals.
-            TimeSpan span = TimeSpan.FromTicks((num2 * 0x989680L) / Stopwatch.Frequency);
-            return new GameTime(this.loadStartTime.TotalGameTime + span, span);
-        }
-
-        private void DrawLoadAnimation(GameTime gameTime)
-        {
-            // The device may be disposed while loading ends; drawing then would throw.
-            if ((this.graphicsDevice == null) || this.graphicsDevice.IsDisposed)
+            if (keyboardInput.ButtonPressed(null, Buttons.B))
             {
-                return;
-            }
-
-            this.graphicsDevice.Clear(Color.Black);
-
-            this.Draw(gameTime);
-            
-            this.graphicsDevice.Present();
-        }
-
-        private void UpdateNetworkSession(GameTime gameTime)
-        {
-            NetworkComponent theSessionComponent = NetworkComponent.FindSessionComponent(this.ScreenManager.Game);
-            if ((theSessionComponent == null) || (theSessionComponent.TheNetworkSession.SessionState == NetworkSessionState.Ended))
-            {
-                // Drops back to the menu when no session exists or it has ended.
-                this.ScreenManager.ForceLoadMenu();
-            }
-            else
-            {
-                theSessionComponent.Update(gameTime);
+                // Going back is blocked once the last page is passed, so the exit flag cannot
+                // be undone.
+                if (InstrucCounter > 0)
+                {
+                    if (delay == false)
+                    {
+                        InstrucCounter -= 1;
+                    }
+                }
             }
         }
     }
