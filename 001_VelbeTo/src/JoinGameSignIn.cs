@@ -564,12 +564,9 @@ namespace VelbeTo
                 search.itemActivated();
                 return;
             }
-            // A Live match and an invite go on in their callbacks, which close this popup.
+            // A Live match and an invite go on in their callbacks, which close the loading popup.
             else
             {
-                SaveGameWarning saveGameWarning = (SaveGameWarning)ScreenManager.PopupList["SaveGameWarning"];
-                saveGameWarning.Message = gameSetup == GameSetupType.LiveGame ? Strings.Searching : Strings.Loading;
-                saveGameWarning.CurrentManager.AddScreen(saveGameWarning);
                 if (gameSetup == GameSetupType.LiveGame)
                     NetworkSession.BeginFind(NetworkSessionType.PlayerMatch, ScreenManager.MaxLocalGamers,
                         networkSessionProperties, new AsyncCallback(FindLiveSession), null);

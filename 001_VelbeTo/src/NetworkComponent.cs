@@ -469,14 +469,14 @@ namespace VelbeTo
 			}
 			else
 			{
-				//display the error
+				screenManager.SkipEntryScreen = true;
+				screenManager.ForceLoadMenu();
+
+				//display the error over the new menu
 				if (!string.IsNullOrEmpty(NetworkComponent.GetErrorMessage(exception)))
 				{
 					MessageAcceptBox acceptBox = MessageAcceptBox.CreateMessageBox(NetworkComponent.GetErrorMessage(exception), true, false, screenManager, null, false);
 				}
-
-				screenManager.SkipEntryScreen = true;
-				screenManager.ForceLoadMenu();
 			}
 		}
 
@@ -488,12 +488,12 @@ namespace VelbeTo
 			Dispose();
 
 			//turn us back to menu screen
+			screenManager.SkipEntryScreen = true;
+			screenManager.ForceLoadMenu();
 			if (!string.IsNullOrEmpty(sessionEndMessage))
 			{
 				MessageAcceptBox acceptBox = MessageAcceptBox.CreateMessageBox(sessionEndMessage, true, false, screenManager, null, false);
 			}
-			screenManager.SkipEntryScreen = true;
-			screenManager.ForceLoadMenu();
 		}
 
 		/// <summary>

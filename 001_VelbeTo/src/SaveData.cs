@@ -261,10 +261,10 @@ namespace VelbeTo
             
             completing = true;
 
-            if (activeScreen != null)
+            if (activeScreen != null && activeScreen.TheCurrentScreenState != CurrentScreenState.Closing)
             {
                 // Brings the screen that was open before the load back into use once every player
-                // is handled.
+                // is handled, unless it was closed meanwhile (the menu went on to the lobby).
                 activeScreen.TheCurrentScreenState = CurrentScreenState.Active;
             }
         }

@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 
@@ -36,14 +39,21 @@ namespace VelbeTo.Tests
             ManualResetEventSlim done = new ManualResetEventSlim();
             work.Add(() =>
             {
+                // Each game keeps its profiles (the storage stand-in's folders) in a folder of its own.
+                string saves = Directory.CreateTempSubdirectory("VelbeTo.Tests.").FullName;
                 try
                 {
+                    Environment.SetEnvironmentVariable("XDG_DATA_HOME", saves);
                     Guide.SimulateTrialMode = trial;
                     using (Play play = new Play())
                         test(play);
                 }
                 catch (Exception e) { error = e; }
-                finally { done.Set(); }
+                finally
+                {
+                    Directory.Delete(saves, true);
+                    done.Set();
+                }
             });
             done.Wait();
             if (error != null)
@@ -58,11 +68,20 @@ namespace VelbeTo.Tests
     {
         private static readonly MethodInfo setKeys =
             typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
+        private static readonly FieldInfo gameTimer = typeof(Game).GetField("_gameTimer", BindingFlags.NonPublic | BindingFlags.Instance);
+        private static readonly FieldInfo previousTicks = typeof(Game).GetField("_previousTicks", BindingFlags.NonPublic | BindingFlags.Instance);
+        private static readonly FieldInfo accumulatedTime = typeof(Game).GetField("_accumulatedElapsedTime", BindingFlags.NonPublic | BindingFlags.Instance);
+        private static readonly MethodInfo runUIThreadWork =
+            typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
 
         public Game1 Game = new Game1();
 
         public Play()
         {
+            // Disposing a game shuts the audio down and clears MonoGame's content type creators,
+            // the intro's reader with them: the next game needs both again.
+            typeof(SoundEffect).GetMethod("PlatformInitialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            Microsoft.Xna.Framework.Media.VideoReader.Register();
             Hold();
             Frames(3);
         }
@@ -74,8 +93,23 @@ namespace VelbeTo.Tests
 
         public void Frames(int count)
         {
+            // Each frame is one update of a sixtieth of a second, at once, whatever the clock says,
+            // and only the last one is drawn (drawing takes longer than all the rest). As MonoGame's
+            // own loop does after each tick, the graphics work that other threads (the save thread's
+            // message boxes) left for this one runs then.
             for (int i = 0; i < count; i++)
+            {
+                if (i < count - 1)
+                    Game.SuppressDraw();
+                Stopwatch timer = (Stopwatch)gameTimer.GetValue(Game);
+                if (timer != null)
+                {
+                    previousTicks.SetValue(Game, timer.Elapsed.Ticks);
+                    accumulatedTime.SetValue(Game, Game.TargetElapsedTime);
+                }
                 Game.RunOneFrame();
+                runUIThreadWork.Invoke(null, null);
+            }
         }
 
         /// <summary>
