@@ -344,8 +344,6 @@ namespace VelbeTo
                     }
                     else
                     {
-                        // This key is lowercase, unlike the "Stand" and "Walk" keys used for the
-                        // other parts.
                         hands.AddAnimationToCurrentKeys("Stand");
                     }
                     break;

@@ -209,17 +209,18 @@ namespace VelbeTo
                 foreach (LocalNetworkGamer player in networkComp.TheNetworkSession.LocalGamers)
                 {
                         // Both the signed-in gamer's Tag and the network gamer's Tag hold a
-                        // PlayerTag. Each one gets the first character as a default, so
+                        // PlayerTag. Each one without a known character (none yet, or a new
+                        // profile's placeholder) gets the first character as a default, so
                         // characterList must not be empty. Each cast throws if the Tag holds
                         // anything other than a PlayerTag.
                         PlayerTag thePlayer = (PlayerTag)player.SignedInGamer.Tag;
-                        if (thePlayer.Character == null)
+                        if (!characterList.Contains(thePlayer.Character))
                         {
                             thePlayer.Character = characterList[0];
                         }
 
                         thePlayer = (PlayerTag)player.Tag;
-                        if (thePlayer.Character == null)
+                        if (!characterList.Contains(thePlayer.Character))
                         {
                             thePlayer.Character = characterList[0];
                         }

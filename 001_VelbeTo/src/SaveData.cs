@@ -358,6 +358,7 @@ namespace VelbeTo
                 // Not all data is saved, like the Saved and Completed on levels.  So some extra
                 // stuff is needed to make it work well.
                 playerTag.profileStats.zombiesKilled = playerTag.saveData.zombiesKilled;
+                playerTag.Character = playerTag.saveData.character;
 
                 readStream.Close();
 
