@@ -138,6 +138,10 @@ namespace VelbeTo
 
             if((gameSetup == GameSetupType.LiveGame) && networkComp != null && networkComp.TheNetworkSession.IsHost )
             {
+                // The map the lobby shows is the round's map, handed on as the other setups hand it on.
+                if (ScreenManager.CurrentMap != mapSelected)
+                    NetworkPacket.MapChange(networkComp.TheNetworkSession.LocalGamers[0], mapSelected);
+                ScreenManager.CurrentMap = mapSelected;
                 // Sessions with MaxGamers of 8 or fewer count down right away. Larger sessions
                 // wait until at least one remote gamer has joined. Draw shows the waiting text
                 // under the same condition, and the countdown number otherwise.

@@ -788,7 +788,7 @@ namespace VelbeTo
 
             if (reviveLevel >= 1f)
             {
-                AddRevive();
+                player.AddRevive();
                 Revive();
             }
         }

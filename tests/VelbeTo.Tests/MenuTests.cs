@@ -241,8 +241,11 @@ namespace VelbeTo.Tests
             });
         }
 
+        /// <summary>
+        /// The lobby counts down from 60 and starts the round on the map it shows.
+        /// </summary>
         [Fact]
-        public void FindMatchFindsNoSessionAndHostsAPlayerMatchInTheLobby()
+        public void FindMatchFindsNoSessionHostsAPlayerMatchAndItsCountdownStartsTheRoundOnTheLobbysMap()
         {
             GameHost.Run(false, play =>
             {
@@ -256,6 +259,18 @@ namespace VelbeTo.Tests
                 NetworkSession session = Lobby(play);
                 Assert.Equal(NetworkSessionType.PlayerMatch, session.SessionType);
                 Assert.Equal(0, session.SessionProperties[1]);
+                string shown = (string)typeof(CreateGame).GetField("mapSelected", Hidden).GetValue(play.Find<CreateGame>());
+
+                play.Frames(60 * 60);
+                Until(play, () => session.SessionState == NetworkSessionState.Playing && play.Popups.Count > 0 && play.Popups[0] is LoadingScreen,
+                    "the round's tutorial pages");
+                Assert.Equal(shown, play.ScreenManager.CurrentMap);
+
+                play.Press(Keys.Enter, Keys.Enter, Keys.Enter, Keys.Enter);
+                Until(play, () => Active(play.Find<GameCore>()) && play.Popups.Count == 0, "the round");
+                Assert.Equal(shown, ((ZombieGameEditor.Map)typeof(GameCore).GetField("map", Hidden).GetValue(play.Find<GameCore>())).Name);
+                play.Frames(60);
+                Assert.True(Active(play.Find<GameCore>()));
             });
         }
 

@@ -339,7 +339,7 @@ namespace VelbeTo.Tests
 
         /// <summary>
         /// Pad two's player is downed and pad one's Y, pressed again and again beside him, brings
-        /// him back.
+        /// him back; the revive counts for pad one.
         /// </summary>
         [Fact]
         public void YPressedAgainAndAgainRevivesADownedTeamMate()
@@ -362,7 +362,8 @@ namespace VelbeTo.Tests
                 Tap(play, Keys.F);
                 Assert.False(two.Dead);
                 Assert.Equal(50, two.Health);
-                Assert.Equal(1, Net(play).TheNetworkSession.LocalGamers.Sum(gamer => ((PlayerTag)gamer.Tag).gameResultsTable.cPRs));
+                Assert.Equal(1, Get<PlayerTag>(one, "tag").gameResultsTable.cPRs);
+                Assert.Equal(0, Get<PlayerTag>(two, "tag").gameResultsTable.cPRs);
             });
         }
 
