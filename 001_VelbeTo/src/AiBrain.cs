@@ -376,6 +376,7 @@ namespace VelbeTo
                         //if this player is closer to the ai - set it as their target
                         if (distanceToTarget > (((WorldObject)p.Character).Center - AIInstance.Position).Length())
                         {
+                            distanceToTarget = (((WorldObject)p.Character).Center - AIInstance.Position).Length();
                             target = p;
                         }
                     }

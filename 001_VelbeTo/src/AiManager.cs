@@ -399,7 +399,7 @@ namespace VelbeTo
 
         /// <summary>
         /// Loops until a spawner at least barrierDetectionDist away is drawn; if none is that far
-        /// this never ends.
+        /// the first one drawn is taken.
         /// </summary>
         public Vector2 GetNewTarget(Vector2 currentPosition, AiInstance Ai)
         {
@@ -410,7 +410,8 @@ namespace VelbeTo
                 randomSpawner = GetRandomSpawner(spawnPoints);
                 NothingSpace = new Vector2(randomSpawner.WorldBounds.Center.X - currentPosition.X, randomSpawner.WorldBounds.Center.Y - currentPosition.Y);
             }
-            while(NothingSpace.Length() < Ai.AiParameters.barrierDetectionDist);
+            while(NothingSpace.Length() < Ai.AiParameters.barrierDetectionDist
+                && spawnPoints.Exists(point => Vector2.Distance(new Vector2(point.WorldBounds.Center.X, point.WorldBounds.Center.Y), currentPosition) >= Ai.AiParameters.barrierDetectionDist));
 
             // Returns the spawner's top-left corner, not the center used in the distance test.
             return new Vector2((float)randomSpawner.WorldBounds.X, (float)randomSpawner.WorldBounds.Y);

@@ -185,9 +185,9 @@ namespace VelbeTo
         /// <param name="gameTime">This allows for smoothing of movement.</param>
         public void Update(GameTime gameTime)
         {
-            // Count is read on every pass because UpdateBullet can remove the current bullet; the
-            // bullet that slides into slot i is then skipped until the next frame.
-            for (int i = 0; i < bullets.Count; i++)
+            // Walked from the end because UpdateBullet can remove the current bullet, and no other
+            // bullet is then skipped.
+            for (int i = bullets.Count - 1; i >= 0; i--)
             {
                 UpdateBullet(bullets[i], ((float)gameTime.ElapsedGameTime.TotalSeconds));
             }

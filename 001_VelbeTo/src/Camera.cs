@@ -45,8 +45,7 @@ namespace VelbeTo
 
         private void UpdateVisibleObjects()
         {
-            // Rebuilds the lists only after position, zoom, rotation or map changed; Scale and
-            // MoveBy do not set Changed.
+            // Rebuilds the lists only after position, zoom, rotation or map changed.
             if (this.Changed && (this.map != null))
             {
                 // Clears the previous frame's flags first; the rebuild below skips objects already
@@ -66,6 +65,11 @@ namespace VelbeTo
                     zombie.Visible = false;
                 }
                 this.zombiesInCamera.Clear();
+                foreach (Player player in this.players)
+                {
+                    player.Visible = false;
+                }
+                this.players.Clear();
                 CollisionTile tile = null;
                 Vector2 vector = this.map.collisionTileCoordsVector(this.VisibleArea.X, this.VisibleArea.Y);
                 // One extra tile on each axis covers a partial tile at the far edge.
@@ -75,8 +79,8 @@ namespace VelbeTo
                 {
                     for (int j = (int) vector.Y; j < vector2.Y; j++)
                     {
-                        // Index 0 on either axis is skipped along with out-of-range tiles.
-                        if ((((i > 0) && (i < sizeOfCollisionTiles.X)) && (j > 0)) && (j < sizeOfCollisionTiles.Y))
+                        // Out-of-range tiles are skipped.
+                        if ((((i >= 0) && (i < sizeOfCollisionTiles.X)) && (j >= 0)) && (j < sizeOfCollisionTiles.Y))
                         {
                             tile = this.map.collisionTileAt(i, j);
                             for (int k = 0; k < tile.ContainedWorldShapes.Count; k++)
@@ -97,8 +101,6 @@ namespace VelbeTo
                                     }
                                     else if (partOf.GetType() == typeof(Player))
                                     {
-                                        // Players are never cleared here, so this list keeps
-                                        // growing with repeats across rebuilds.
                                         this.players.Add((Player) partOf);
                                     }
                                     else if (partOf.GetType() == typeof(Item))
@@ -127,8 +129,7 @@ namespace VelbeTo
 
         public void MoveBy(Vector2 amount)
         {
-            this.position.X += amount.X;
-            this.position.Y += amount.Y;
+            this.Position = this.position + amount;
         }
 
         public void ScaleBy(float factor)
@@ -187,6 +188,7 @@ namespace VelbeTo
             }
             set
             {
+                this.Changed = true;
                 this.zoom.X = value;
                 this.zoom.Y = value;
             }
@@ -226,7 +228,7 @@ namespace VelbeTo
         {
             get
             {
-                return (this.VisibleArea.Width / this.Zoom.X);
+                return this.VisibleArea.Width;
             }
         }
 
@@ -234,7 +236,7 @@ namespace VelbeTo
         {
             get
             {
-                return (this.VisibleArea.Height / this.Zoom.Y);
+                return this.VisibleArea.Height;
             }
         }
 

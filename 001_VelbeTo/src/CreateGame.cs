@@ -326,7 +326,7 @@ namespace VelbeTo
             {
                 bool playerActive = false;
 
-                for (int j = 0; j < networkComp.LocalGamersPlaying.Count; j++)
+                for (int j = 0; networkComp != null && j < networkComp.LocalGamersPlaying.Count; j++)
                 {
                     if ((int)networkComp.LocalGamersPlaying[j].PlayerIndex == i)
                     {

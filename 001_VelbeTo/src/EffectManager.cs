@@ -203,8 +203,9 @@ namespace VelbeTo
         private void RemoveOldestEffect(List<Effect> effectList)
         {
             int effectIndex = 0;
-            while (effectList[effectIndex].Status == Effect.EffectStatus.WaitingToBeRemoved) effectIndex++;
-            effectList[effectIndex].SignalRemoval();
+            // The oldest entry not yet marked; a list with none marks nothing.
+            while (effectIndex < effectList.Count && effectList[effectIndex].Status != Effect.EffectStatus.Active) effectIndex++;
+            if (effectIndex < effectList.Count) effectList[effectIndex].SignalRemoval();
         }
 
         private Texture2D GetRandomBloodSplat()

@@ -40,6 +40,11 @@ namespace VelbeTo
         public GUIBulletDisplay(Vector2 position)
             : base(position)
         {
+            // The background is added first, so the bar and the labels are drawn over it.
+            this.background = new GUIImage(Vector2.Zero, Game1.DataManager.GUIAmmoBarBackground,
+                new Vector2(128.0f, 32.0f));
+            this.AddGUIItem(this.background);
+
             // The bar and the background share the same origin and the same 128x32 size, so they
             // overlap exactly.
             this.informationBar = new GUIInformationalBar(Vector2.Zero, new Vector2(128.0f, 32.0f),
@@ -56,10 +61,6 @@ namespace VelbeTo
             this.maxAmmo = new GUILabel(new Vector2(26.0f, -12.0f), "-", Color.White,
                 Game1.DataManager.GUIFontPlayerNameDisplay);
             this.AddGUIItem(this.maxAmmo);
-
-            this.background = new GUIImage(Vector2.Zero, Game1.DataManager.GUIAmmoBarBackground,
-                new Vector2(128.0f, 32.0f));
-            this.AddGUIItem(this.background);
         }
     }
 }

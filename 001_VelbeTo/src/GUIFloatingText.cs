@@ -21,12 +21,12 @@ namespace VelbeTo
             text = new GUILabel(Vector2.Zero, value, color, font);
             text.CameraModified = true;
 
-            // Offset by (2,2) and added after the main label, so it is drawn as an outline or
-            // shadow copy.
+            // Offset by (2,2) and added before the main label, so it is drawn behind it as an
+            // outline or shadow copy.
             outLine = new GUILabel(new Vector2(2,2), value, outlineColor, font);
 
-            AddGUIItem(text);
             AddGUIItem(outLine);
+            AddGUIItem(text);
 
             Status = new GUIStatusFade(timeToFade, 1, 0);
         }

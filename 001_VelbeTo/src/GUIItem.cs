@@ -69,7 +69,8 @@ namespace VelbeTo
                 status = new GUIStatusStatic(status.Alpha);
             }
 
-            for (int i = 0; i < guiItems.Count; i++)
+            // Walked from the end, as a child can remove itself while it updates.
+            for (int i = guiItems.Count - 1; i >= 0; i--)
             {
                 guiItems[i].Update(gameTime);
             }
@@ -182,6 +183,8 @@ namespace VelbeTo
         void ActivateTip(String value)
         {
             activated = true;
+            // The display time counts from this tip.
+            elapsedTime = TimeSpan.Zero;
             tip.SetValue(value);
             tip.Status = new GUIStatusFade(transitionTime, 0f, maxAlpha);
         }

@@ -27,8 +27,8 @@ namespace VelbeTo
 
 
         /// <summary>
-        /// The count of non-null players sets the layout, but windows are assigned in order p1 to
-        /// p4, so a null in an earlier slot leaves a null player in a window.
+        /// The count of non-null players sets the layout, and the windows take the non-null
+        /// players in order p1 to p4.
         /// </summary>
         public GUIPlayerStatusArrangement(Vector2 position, PlayerInstance p1, PlayerInstance p2, PlayerInstance p3, PlayerInstance p4)
             : base(position)
@@ -43,6 +43,10 @@ namespace VelbeTo
                 numberOfPlayers++;
             if (p4 != null)
                 numberOfPlayers++;
+
+            PlayerInstance[] players = Array.FindAll(new PlayerInstance[] { p1, p2, p3, p4 }, p => p != null);
+            Array.Resize(ref players, 4);
+            p1 = players[0]; p2 = players[1]; p3 = players[2]; p4 = players[3];
 
             switch (numberOfPlayers)
             {

@@ -157,13 +157,14 @@ namespace VelbeTo
 
             activeSoundEffects.Clear();
 
-            // Music is stopped and disposed but the reference is kept. The IsDisposed checks here
-            // and in PlaySound guard against disposing it twice.
+            // Music is stopped, disposed and dropped, so Update starts no new track until
+            // PlaySound("Song") is called again.
             if (musicEffect != null && !musicEffect.IsDisposed)
             {
                 musicEffect.Stop();
                 musicEffect.Dispose();
             }
+            musicEffect = null;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace VelbeTo
     using System.Xml.XPath;
     class GameBackground : GameItem
     {
-        int[,] map;
+        int[,] map = new int[50, 50];
         Texture2D texture2D, Character;
         Rectangle rectangle;
         Color transitionShader;
@@ -80,9 +80,9 @@ namespace VelbeTo
             float xCoord = 0;
             float yCoord = 0;
             float divider = 0;
-            // With divider at zero, 0/0 gives NaN for both coordinates, so TranslationMod and the
-            // tile positions come out as NaN.
-            mapPosition = new Vector2(xCoord/divider, yCoord/divider);
+            // With divider at zero there is nothing to average, and the map stays at the origin.
+            if (divider > 0)
+                mapPosition = new Vector2(xCoord/divider, yCoord/divider);
             float x = 0;
             // With x at zero the curve gives 1.25, which the clamp below lowers to 1.2.
             scale = (float)(0.0000013 * Math.Pow(x, 2) - 0.0018 * x + 1.25);
@@ -114,8 +114,7 @@ namespace VelbeTo
         public override void DrawTextureBackground(GameTime gameTime)
         {
             base.DrawTextureBackground(gameTime);
-            // Draws a fixed 50 x 50 grid of 50-pixel tiles; map must be at least that size or
-            // indexing throws.
+            // Draws a fixed 50 x 50 grid of 50-pixel tiles, the size of map.
             for (int row = 0; row < 50; row++)
             {
                 for (int col = 0; col < 50; col++)

@@ -278,9 +278,7 @@ namespace VelbeTo
         }
         public bool Update(GameTime time)
         {
-            // Milliseconds is only the millisecond part of the elapsed time, not its total. A
-            // frame of a second or longer therefore counts only the leftover.
-            expireTime -= time.ElapsedGameTime.Milliseconds;
+            expireTime -= (float)time.ElapsedGameTime.TotalMilliseconds;
 
             // Returns true after setting both motors to zero, which tells the caller to drop this
             // handler.

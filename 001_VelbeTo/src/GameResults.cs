@@ -99,7 +99,7 @@ namespace VelbeTo
 
             // Per-game counters are cleared only while the screen is closing, after Draw has shown
             // them; clearing earlier would display zeros.
-            if (TheCurrentScreenState == CurrentScreenState.Closing)
+            if (TheCurrentScreenState == CurrentScreenState.Closing && networkComp != null && networkComp.TheNetworkSession != null)
             {
                 // Local gamers are matched by gamertag because the signed-in list and the
                 // session's LocalGamers are separate collections.

@@ -103,9 +103,8 @@ namespace VelbeTo
             // Check for random spawns...
             foreach (Spawner sp in spawners)
             {
-                // Spawners get elapsed seconds built from the Milliseconds component, e.g. a 16 ms
-                // frame gives 0.016.
-                if (sp.UpdateSpawner(time.ElapsedGameTime.Milliseconds / 1000.0f))
+                // Spawners get the elapsed seconds, e.g. a 16 ms frame gives 0.016.
+                if (sp.UpdateSpawner((float)time.ElapsedGameTime.TotalSeconds))
                 {
                     // A positive SpawnTHISManyItems picks any spawn point; otherwise a filled one
                     // is chosen, letting the spawner replace an existing item.
@@ -290,7 +289,7 @@ namespace VelbeTo
                             // Backing bar of the revive meter, 120 pixels wide; the red bar on top
                             // scales with ReviveLevel, e.g. 0.5 gives 60.
                             batch.Draw(
-                                new Texture2D(Game1.graphics.GraphicsDevice, 1, 1),
+                                Game1.DataManager.GUIBlueBar,
                                 new Rectangle((int)found.Center.X + 25, (int)found.Center.Y, 120, 25),
                                 Color.Black);
 
@@ -389,6 +388,7 @@ namespace VelbeTo
                 }
 
                 // Remove the picked up item from the map
+                managedItems.Remove(itemToGive);
                 itemToGive.Destroy();
             }
         }

@@ -603,6 +603,7 @@ namespace VelbeTo
                     if (ScreenManager.TrialGame == true && localGamersPlaying.Count > 1)
                     {
                         GamersSelected();
+                        return;
                     }
 
                     // Make sure the button A press doesn't add the Gamer more than once.
@@ -664,7 +665,7 @@ namespace VelbeTo
             foreach (AvailableNetworkSession AvailableSession in availableSessionsSorting)
             {
                 // Make sure there are spots.
-                if (AvailableSession.OpenPublicGamerSlots > Gamer.SignedInGamers.Count)
+                if (AvailableSession.OpenPublicGamerSlots >= Gamer.SignedInGamers.Count)
                 {
 
                     // If 3 players are joining and the session already has 12 gamers, that is a bug.
@@ -737,8 +738,9 @@ namespace VelbeTo
                 if (CheckForTeamError(networkSession) == true)
                 {
                     // SessionFull is set on purpose so that CrashedSession in the catch below
-                    // handles this layout as a join failure. The session from EndJoin is passed on
-                    // to nothing in that case.
+                    // handles this layout as a join failure. The session from EndJoin is left
+                    // first.
+                    networkSession.Dispose();
                     NetworkSessionJoinException e = new NetworkSessionJoinException();
 
                     // This is sent to the catch and generates a team queue error specifically.

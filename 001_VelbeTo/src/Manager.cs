@@ -189,14 +189,13 @@ namespace VelbeTo
             if (audio != null)
                 this.audio.Update(gametime);
 
-            // screenCount is refreshed after each update because a screen can add or remove
-            // screens; AddScreen inserts at 0, which shifts later screens
-            for (int screenCount = Screens.Count, i = 0; i < screenCount; i++)
+            // a copy is walked because a screen can add or remove screens; AddScreen inserts at
+            // 0, which shifts later screens. A screen removed meanwhile is left out
+            foreach (GameScreen screen in Screens.ToArray())
             {
-                if (Screens[i].TheCurrentScreenState != CurrentScreenState.Paused)
+                if (screen.TheCurrentScreenState != CurrentScreenState.Paused && Screens.Contains(screen))
                 {
-                    Screens[i].Update(gametime);
-                    screenCount = Screens.Count;
+                    screen.Update(gametime);
                 }
             }
 
@@ -223,13 +222,12 @@ namespace VelbeTo
             //handle base input first
             base.HandleInput(keyboardInput);
 
-            //handle all the input for the screens
-            for (int screenCount = Screens.Count, i = 0; i < screenCount; i++)
+            //handle all the input for the screens, each once, as in Update
+            foreach (GameScreen screen in Screens.ToArray())
             {
-                if (Screens[i].TheCurrentScreenState == CurrentScreenState.Active)
+                if (screen.TheCurrentScreenState == CurrentScreenState.Active && Screens.Contains(screen))
                 {
-                    Screens[i].HandleInput(keyboardInput);
-                    screenCount = Screens.Count;
+                    screen.HandleInput(keyboardInput);
                 }
             }
         }

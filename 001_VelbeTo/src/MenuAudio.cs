@@ -119,12 +119,12 @@ namespace VelbeTo
 
             activeSoundEffects.Clear();
 
-            // musicEffect keeps its disposed reference, so Update reads State on a disposed
-            // instance afterwards
+            // the song is dropped too, so Update starts no new one until PlaySound("MenuSong")
             if (musicEffect != null)
             {
                 musicEffect.Stop();
                 musicEffect.Dispose();
+                musicEffect = null;
             }
         }
 

@@ -78,9 +78,8 @@ namespace VelbeTo
                 y += this.playerManager.Player4.Position.Y;
                 num3 += 1f;
             }
-            // Tests only the X sum, so live players whose X positions sum to zero also keep the
-            // current position.
-            if (x == 0f)
+            // With no live player the current position is kept.
+            if (num3 == 0f)
             {
                 return this.Position;
             }

@@ -83,6 +83,7 @@ namespace VelbeTo
 			if (disposing)
 			{
 				networkPacket.Dispose();
+				NetworkSession.InviteAccepted -= InviteAccepted;
 				Game.Components.Remove(this);
 				Game.Services.RemoveService(typeof(NetworkSession));
 
@@ -334,6 +335,7 @@ namespace VelbeTo
 			if (menuManager == null)
 			{
 				screenManager.SkipEntryScreen = true;
+				return;
 			}
 
 			//automatically set the system link game type menu options to enabled with no transition

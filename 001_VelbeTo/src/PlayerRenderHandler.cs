@@ -48,7 +48,7 @@ namespace VelbeTo
 				AimRotRad += multiplier;
 			}
 
-			float modulus = MathHelper.Distance(aimRotation, character.Rotation);
+			float modulus = aimRotation - character.Rotation;
 
 			if (modulus > MathHelper.PiOver2)
 				modulus = MathHelper.PiOver2 - (modulus - MathHelper.PiOver2);

@@ -165,6 +165,9 @@ namespace VelbeTo
         #region Input and Handling
         public override void HandleInput(KeyboardInput keyboardInput)
         {
+            // Without a session there is nobody to take input from.
+            if (networkComp == null)
+                return;
             #region Current Item Activated
             // Any playing local gamer can drive the table, and each one's input is checked in turn
             // in the same frame.

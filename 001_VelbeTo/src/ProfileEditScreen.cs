@@ -86,9 +86,9 @@ namespace VelbeTo
 
             if (this.networkComp != null)
             {
-                // Panels start at 0x48 (72) and step by 0x90 (144). Tops land at 74, 218, 362 and
-                // 506, each 140 tall, at x 128 and 1024 wide.
-                int yPos = 0x48;
+                // Panels start at yDrawPosition and step by 0x90 (144); from 0x48 (72), tops land at
+                // 74, 218, 362 and 506, each 140 tall, at x 128 and 1024 wide.
+                int yPos = this.yDrawPosition;
 
                 for (int i = 0; i < 4; i++)
                 {

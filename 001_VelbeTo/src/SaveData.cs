@@ -22,9 +22,9 @@ namespace VelbeTo
 
         object stateobj;
 
-        bool saveComplete;
-        bool loadComplete;
-        bool completing;
+        volatile bool saveComplete;
+        volatile bool loadComplete;
+        volatile bool completing;
         /// <summary>
         /// All the player tags to save.
         /// </summary>

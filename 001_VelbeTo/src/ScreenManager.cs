@@ -263,31 +263,28 @@ namespace VelbeTo
                 }
             }
             /*********************** END OF HANDLE AND UPDATE POPUP SCREEN ***********************/
-            int screenCount = screens.Count;
-            // The count is reread after each call because HandleInput may add or remove screens. A
-            // screen inserted at index 0 shifts the others down, so a screen can be handled twice
-            // or skipped in that frame.
-            for (int i = 0; i < screenCount; i++)
+            // A copy is walked because HandleInput may add or remove screens. A screen inserted at
+            // index 0 would shift the others down, so a screen could be handled twice or skipped
+            // in that frame; a screen removed meanwhile is left out.
+            foreach (Manager screen in screens.ToArray())
             {
-                if (screens[i].TheCurrentScreenState == CurrentScreenState.Active &&
-                    Game.IsActive && !popup)
+                if (screen.TheCurrentScreenState == CurrentScreenState.Active &&
+                    Game.IsActive && !popup && screens.Contains(screen))
                 {
-                    screens[i].HandleInput(keyboardInput);
+                    screen.HandleInput(keyboardInput);
                 }
-                screenCount = screens.Count; //handleinput may Add or remove a screen
             }
 
 
-            for (int i = 0; i < screenCount; i++)
+            foreach (Manager screen in screens.ToArray())
             {
                 // A network game keeps updating while paused or in the background, so remote
                 // players stay in sync. The condition reads as (IsActive and no popup) or
                 // networkGameActive.
-                if (Game.IsActive && !popup || networkGameActive)
+                if ((Game.IsActive && !popup || networkGameActive) && screens.Contains(screen))
                 {
-                    screens[i].Update(gameTime);
+                    screen.Update(gameTime);
                 }
-                screenCount = screens.Count; //update may Add or remove a screen
             }
 
 

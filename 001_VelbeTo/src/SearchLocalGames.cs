@@ -112,8 +112,8 @@ namespace VelbeTo
             }
             int y = 210;
 
-            // modifier is the number of rows placed. A short list leaves out the last item, which
-            // is Back. With three sessions plus Back, rows land at y 210, 270 and 330. An empty
+            // modifier is the number of rows placed. The last item, Back, is always left out of
+            // the window. With three sessions plus Back, rows land at y 210, 270 and 330. An empty
             // list gives -1, so nothing is placed.
             int modifier = 6;
             if (SelectionItems.Count < 6)
@@ -121,7 +121,7 @@ namespace VelbeTo
                 modifier = SelectionItems.Count - 1;
             }
 
-            for (int i = selectedItem; i < modifier + selectedItem; i++)
+            for (int i = selectedItem; i < modifier + selectedItem && i < SelectionItems.Count - 1; i++)
             {
                 SelectionItems[i].ItemPosition = new Vector2(150f, y);
                 y += 60;
@@ -292,6 +292,7 @@ namespace VelbeTo
                 // same crash path as a real join failure.
                 if (joinGameSignIn.CheckForTeamError(networkSession) == true)
                 {
+                    networkSession.Dispose();
                     throw new NetworkSessionJoinException() { JoinError = NetworkSessionJoinError.SessionFull };
                 }
 

@@ -143,6 +143,7 @@ namespace VelbeTo
                     this.CurrentManager.AddScreen(this.MenuScreenList_t["MainMenu"]);
                     this.ScreenManager.IntroOver = true;
                     keyboardInput.ActivePlayer = (PlayerIndex)i;
+                    break;
                 }
             }
         }

@@ -208,6 +208,13 @@ namespace VelbeTo
                         Team2.Add(machine);
                 }
             }
+            // The host puts a machine that joined after the opening in Undecided.
+            else
+            {
+                foreach (NetworkGamer machine in this.networkComponent.TheNetworkSession.AllGamers)
+                    if (!Undecided.Contains(machine.Machine) && !Team1.Contains(machine.Machine) && !Team2.Contains(machine.Machine))
+                        Undecided.Add(machine.Machine);
+            }
 
             // If nobody else is in the session
             if (this.networkComponent.TheNetworkSession.RemoteGamers.Count == 0)

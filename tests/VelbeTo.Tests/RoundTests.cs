@@ -46,6 +46,27 @@ namespace VelbeTo.Tests
             });
         }
 
+        /// <summary>
+        /// Two already joined in the trial (as the program's own list would hold them), a sign-in
+        /// with X goes on to the lobby once.
+        /// </summary>
+        [Fact]
+        public void InTheTrialASignInWithTwoJoinedGoesOnToTheLobbyOnce()
+        {
+            GameHost.Run(true, play =>
+            {
+                ToMainMenu(play);
+                Tap(play, Keys.Enter);
+                Until(play, () => Active(play.Find<JoinGameSignIn>()), "the sign-in screen");
+                Guide.ShowSignIn(1, false);
+                Get<List<SignedInGamer>>(play.Find<JoinGameSignIn>(), "localGamersPlaying").AddRange(Gamer.SignedInGamers);
+
+                Tap(play, Keys.R);
+                Until(play, () => Active(play.Find<CreateGame>()), "the lobby");
+                Assert.Single(play.Game.Components.OfType<NetworkComponent>());
+            });
+        }
+
         [Fact]
         public void InTheFullVersionAJoinsXSignsInBDropsOutAndStartGoesOnWithSomeoneJoined()
         {
@@ -227,6 +248,17 @@ namespace VelbeTo.Tests
                 Fast(play, 2);
                 Assert.False(Get<PlayerRenderHandler>(player, "renderer").Aiming);
 
+                // Facing left, the feet turn towards the side he aims at, half as far.
+                PlayerRenderHandler renderer = Get<PlayerRenderHandler>(player, "renderer");
+                player.Character.Rotate(MathHelper.Pi - player.Character.Rotation);
+                foreach (float aside in new[] { 0.5f, -0.5f })
+                {
+                    renderer.AimRotRad = MathHelper.Pi + aside;
+                    Set(renderer, "aimRotationChange", 0f);
+                    renderer.Update(new GameTime(), Get<Camera>(core, "camera"));
+                    Assert.Equal(aside / 2, Get<float>(renderer, "feetRotation"), 3);
+                }
+
                 // The club has no clip: its ammo is stocked as a gun's would be.
                 Dictionary<string, WeaponAmmoInformation> ammo = Get<Dictionary<string, WeaponAmmoInformation>>(Get<WeaponAmmoManager>(player, "ammoManager"), "weaponAmmo");
                 ammo["club"] = new WeaponAmmoInformation("club", 2, 10, 5, 10);
@@ -242,6 +274,8 @@ namespace VelbeTo.Tests
                 GUIItem ammoDisplay = Get<GUIItem>(window, "bulletDisplay");
                 Assert.Equal("5", Get<string>(Get<GUILabel>(ammoDisplay, "currentAmmo"), "value"));
                 Assert.Equal("6", Get<string>(Get<GUILabel>(ammoDisplay, "maxAmmo"), "value"));
+                // The labels are drawn over the bar's background.
+                Assert.IsType<GUIImage>(Get<List<GUIItem>>(ammoDisplay, "guiItems")[0]);
 
                 // A weapon with a clip and no reserve is dropped with its last shot; the player
                 // walks and stands unarmed (his hands on their "Stand" key) and picks a club up.
@@ -259,6 +293,10 @@ namespace VelbeTo.Tests
                 Assert.Same(club, player.CurrentWeapon);
                 Assert.DoesNotContain(club, Get<List<Item>>(Get<ItemManager>(core, "itemManager"), "managedItems"));
                 Assert.Null(club.SpawnPointOwner);
+
+                // The windows take the players that are there, whatever their slots.
+                GUIItem arrangement = new GUIPlayerStatusArrangement(Vector2.Zero, null, player, null, null);
+                Assert.Same(player, Get<PlayerInstance>(Get<List<GUIItem>>(arrangement, "guiItems").Single(), "player"));
             });
         }
 
@@ -334,6 +372,12 @@ namespace VelbeTo.Tests
                 Assert.Same(Game1.DataManager.GameGameNewRound, Get<GUIImage>(announcement, "image").Texture);
                 Until(play, () => Get<string>(Get<GUILabel>(roundInformation, "roundDisplay"), "value") == " 2", "the round's number");
                 Until(play, () => zombies.NumberOfZombies == 10, "round two's zombies");
+
+                // A zombie with every spawner nearer than its detection distance still gets a target.
+                AiInstance asking = Alive(zombies)[0];
+                asking.AiParameters.barrierDetectionDist = 100000;
+                System.Threading.Tasks.Task<Vector2> target = System.Threading.Tasks.Task.Run(() => zombies.GetNewTarget(asking.Position, asking));
+                Assert.True(target.Wait(TimeSpan.FromSeconds(10)), "a new target");
             });
         }
 
@@ -738,6 +782,54 @@ namespace VelbeTo.Tests
             BarrierManager barriers = new BarrierManager();
             barriers.Load(map);
             barriers.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0)));
+        }
+
+        /// <summary>
+        /// A 200 by 200 view over 200-pixel collision cells, with a crate in the first cell and one
+        /// two cells further on both axes.
+        /// </summary>
+        [Fact]
+        public void TheCameraListsWhatIsInViewFromTheFirstCellOnAfterEachZoomAndMove()
+        {
+            Map map = new Map(32, 32, 20, 20, 200, 200, "yard", null);
+            Vector2[] square = { new Vector2(-10, -10), new Vector2(10, -10), new Vector2(10, 10), new Vector2(-10, 10) };
+            Barrier corner = new Barrier(new Vector2(50, 50), map);
+            corner.AddBoundsShape(Shape.ShapeType.rectangle, square);
+            Barrier far = new Barrier(new Vector2(500, 500), map);
+            far.AddBoundsShape(Shape.ShapeType.rectangle, square);
+            Camera camera = new Camera(200, 200);
+            camera.SetMap(map);
+            camera.Position = new Vector2(100, 100);
+            camera.Update(new GameTime());
+            Assert.Equal(new[] { corner }, camera.VisibleBarriers);
+
+            camera.Scale = 0.5f;
+            camera.Update(new GameTime());
+            Assert.Equal(400, camera.ViewingWidth);
+            Assert.Equal(new[] { corner, far }, camera.VisibleBarriers);
+
+            camera.Scale = 1;
+            camera.MoveBy(new Vector2(400, 400));
+            camera.Update(new GameTime());
+            Assert.Equal(new[] { far }, camera.VisibleBarriers);
+            Assert.False(corner.Visible);
+        }
+
+        /// <summary>
+        /// Past the cap (140 decals in all), each decal added marks the oldest unmarked one of its
+        /// own list, and a first body marks none.
+        /// </summary>
+        [Fact]
+        public void PastTheCapEachNewDecalMarksAnotherOldOneAndAFirstBodyMarksNone()
+        {
+            EffectManager effects = new EffectManager();
+            for (int i = 0; i < 141; i++)
+                effects.AddEffect(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
+            effects.AddNewBody(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
+            effects.AddEffect(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
+            effects.AddEffect(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
+            Assert.Equal(new[] { Effect.EffectStatus.Fading, Effect.EffectStatus.Fading, Effect.EffectStatus.Active },
+                Get<List<Effect>>(effects, "effects").Take(3).Select(effect => effect.Status));
         }
 
         #endregion
