@@ -174,9 +174,10 @@ namespace ZombieGameEditor
             this.life = life;
             this.reloadSpeed = reloadSpeed;
             this.surroundOrFrontAttack = surroundOrFrontAttack;
+            this.damage = damage;
+            this.range = range;
             // Name is already set by the base constructor, so a container called "Gun" gets a
-            // bullet called "Gun_Bullet". Damage and range go to the bullet only; the damage and
-            // range fields here stay 0.
+            // bullet called "Gun_Bullet", which gets the damage and range too.
             bullet = new Bullet(this.frameSize, Name + "_Bullet", this, damage, range, bulletSpeed);
             // Runs after the base constructor set the type to Weapon, so the Stand, Walk, Throw
             // and Fire animations are created.

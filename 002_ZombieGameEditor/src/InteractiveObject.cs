@@ -292,8 +292,12 @@ namespace ZombieGameEditor
         /// <param name="shape">The shape to remove.</param>
         public void RemoveInteractiveBoundsShape(ObjectShape shape)
         {
-            // The shape is only dropped from the list; it is not removed from the map grid cells
-            // here, so any grid entries stay until Destroy is called.
+            // A shape of an object placed on the map also leaves the map's grid cells, since
+            // Destroy only reaches the shapes still in the list.
+            if (this.map != null)
+            {
+                shape.RemoveFromCells();
+            }
             this.interactiveBounds.Remove(shape);
         }
 

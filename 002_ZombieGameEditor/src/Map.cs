@@ -712,9 +712,8 @@ namespace ZombieGameEditor
 			returnMap.baseTileWidth = this.baseTileWidth;
 			returnMap.mapBaseTileWidth = this.mapBaseTileWidth;
 			returnMap.mapBaseTileHeight = this.mapBaseTileHeight;
-			// The copy always uses 200-pixel collision cells, whatever this map uses.
-			returnMap.collisionCellHeight = 200;
-			returnMap.collisionCellWidth = 200;
+			returnMap.collisionCellHeight = this.collisionCellHeight;
+			returnMap.collisionCellWidth = this.collisionCellWidth;
 			returnMap.name = this.name;
 
 			returnMap.aiSpawnpoints = this.aiSpawnpoints;

@@ -51,9 +51,8 @@ namespace ZombieGameEditor
         #region Methods
         public void AddNeighbor(Node neighbor)
         {
-            // Adding an existing first neighbour again leaves it unchanged, but an existing second
-            // neighbour can be added again into an empty first slot.
-            if (neighbor1 == null || neighbor1 == neighbor)
+            // Adding an existing neighbour again leaves it unchanged, in whichever slot it is.
+            if ((neighbor1 == null && neighbor2 != neighbor) || neighbor1 == neighbor)
             {
                 neighbor1 = neighbor;
             }

@@ -108,7 +108,7 @@ namespace ZombieGameEditor
             cellWidth = map.CollisionCellWidth;
             SetTestContainingCellCoords();
             // This stores a reference to testCoords, not a copy, so containingCellCoords changes
-            // whenever the test range is recomputed, including during trial checks.
+            // whenever the test range is recomputed, until AddToCells stores a copy of the range.
             containingCellCoords = testCoords;
             this.boundsType = boundsType;
             storedIn = new List<CollisionTile>();
@@ -416,7 +416,7 @@ namespace ZombieGameEditor
         {
             
             SetTestContainingCellCoords();
-            containingCellCoords = testCoords;
+            containingCellCoords = (int[,])testCoords.Clone();
             for (int a = containingCellCoords[0,0]; a <= containingCellCoords[1,0]; a++)
             {
                 for (int c = ContainingCellCoords[0,1]; c <= ContainingCellCoords[1,1]; c++)

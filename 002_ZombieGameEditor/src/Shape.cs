@@ -602,10 +602,9 @@ namespace ZombieGameEditor
                                     prjVec3 = center2 - (new Vector3(shapes[shape1].Center, 0) + shapes[shape1].vertexs[i].Position);
                                     // Records whether the circle lies beyond a corner of the
                                     // polygon, so that corner can be tested by distance
-                                    // afterwards.
-                                    positionIsProjectedOnVector = Projection(shapes[shape1].normalVectors[i], prjVec3) >= 0;
-
-                                    if (positionIsProjectedOnVector) {
+                                    // afterwards; only an edge the circle lies outside of sets or
+                                    // clears the record.
+                                    if (Projection(shapes[shape1].normalVectors[i], prjVec3) >= 0) {
 
                                         projection1 = Projection(shapes[shape1].vectors[i], prjVec3);
                                         positionIsProjectedOnVector = true;

@@ -61,8 +61,13 @@ namespace ZombieGameEditor
 
         public void RemoveSpawnpoint(SpawnPoint spawnpoint)
         {
-            // The point stays in the available or unavailable list, so it can still be returned by
-            // the random lookups.
+            // An item on the point is picked up first, so the point leaves the random lookups and
+            // the spawned count with it.
+            if (spawnpoint.ContainedItem != null)
+            {
+                PickupFromSpawnPoint(spawnpoint);
+            }
+            availableSpawnPoints.Remove(spawnpoint);
             spawnpoints.Remove(spawnpoint);
             spawnpoint.Spawner = null;
         }

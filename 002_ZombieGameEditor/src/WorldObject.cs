@@ -275,9 +275,8 @@ namespace ZombieGameEditor
         public WorldObject(Vector2 frameSize, string name)
         {
             this.frameSize = frameSize;
-            // This constructor sets the origin to the full frame size, while CopyWorldObject sets
-            // it to half the frame; a 64 by 32 frame gets (64,32) here and (32,16) on a copy.
-            rotationOrigin = new Vector2((int)frameSize.X, (int)frameSize.Y);
+            // The origin is the middle of the frame, as on a copy; a 64 by 32 frame gets (32,16).
+            rotationOrigin = new Vector2(((int)frameSize.X / 2), ((int)frameSize.Y / 2));
 
             SetCircleRadius(this.frameSize);
             this.name = name;
@@ -348,9 +347,6 @@ namespace ZombieGameEditor
             // The copy begins with no current animation, so CurrentAnimation and Update fail on it
             // until AddAnimationToCurrentKeys is called.
             newWorldObject.currentAnimationKey = new List<string>();
-            // This also clears the source object's own current animation list, so copying leaves
-            // the original with no active animation.
-            currentAnimationKey = new List<string>();
             newWorldObject.currentEffectAnimationKey = currentEffectAnimationKey;
             newWorldObject.currentFrameID = currentFrameID;
             // The frame id list, frames and nodes are shared by reference, not copied, so adding
@@ -731,8 +727,12 @@ namespace ZombieGameEditor
         /// <param name="shape">The collisionbox shape to remove from a character.</param>
         public void RemoveBoundsShape(ObjectShape shape)
         {
-            // The shape is only dropped from the list; its grid cells are not cleared, so call
-            // RemoveFromCells first when the object is on a map.
+            // A shape of an object placed on the map also leaves the map's grid cells, since
+            // Destroy only reaches the shapes still in the list.
+            if (this.map != null)
+            {
+                shape.RemoveFromCells();
+            }
             this.bounds.Remove(shape);
         }
 

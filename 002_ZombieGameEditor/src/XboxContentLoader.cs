@@ -127,14 +127,14 @@ namespace ZombieGameEditor
       }
       foreach (KeyValuePair<String, Item> item in Items)
       {
-        ItemSprites.Add(item.Key, manager.Load<Texture2D>(contentPath + "/WorldObjectSheets/" + item.Key));
+        ItemSprites[item.Key] = manager.Load<Texture2D>(contentPath + "/WorldObjectSheets/" + item.Key);
         // Weapons also need their bullet texture; it goes into the same dictionary keyed by bullet
         // name.
         if (item.Value.InteractiveType == interactiveObjectType.Weapon)
         {
-          // Add throws if two weapons share a bullet name or a bullet name equals an item key, so
-          // bullet names must be unique across items.
-          ItemSprites.Add(item.Value.WeaponBullet.Name, manager.Load<Texture2D>(contentPath + "/WorldObjectSheets/" + item.Value.WeaponBullet.Name));
+          // Both textures are set, not added, so weapons sharing a bullet name, or a bullet named
+          // like an item, load the same asset once more instead of throwing.
+          ItemSprites[item.Value.WeaponBullet.Name] = manager.Load<Texture2D>(contentPath + "/WorldObjectSheets/" + item.Value.WeaponBullet.Name);
         }
       }
 

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 using ZombieGameEditor;
 
@@ -31,6 +34,30 @@ namespace VelbeTo.Tests
         }
 
         [Fact]
+        public void ACopyLeavesTheOriginalPlaying()
+        {
+            Barrier playing = (Barrier)Crate(0).CopyWorldObject(new Barrier(Vector2.Zero, null));
+
+            playing.CopyWorldObject(new Barrier(Vector2.Zero, null));
+
+            Assert.Equal("Stand", playing.CurrentAnimation);
+        }
+
+        [Fact]
+        public void ARemovedBoundLeavesTheMapsCells()
+        {
+            Map yard = Yard(null);
+            Item decoy = new Item(new Vector2(300, 300), yard);
+            decoy.AddBoundsShape(Shape.ShapeType.rectangle, Square(0));
+            decoy.AddInteractiveBoundsShape(Shape.ShapeType.rectangle, Square(0));
+
+            decoy.RemoveBoundsShape(decoy.Bounds.Single());
+            decoy.RemoveInteractiveBoundsShape(decoy.InteractiveBounds.Single());
+
+            Assert.Empty(yard.collisionTileAt(300f, 300f).ContainedWorldShapes);
+        }
+
+        [Fact]
         public void ACharacterPartCopyKeepsItsOffset()
         {
             CharacterPart head = new CharacterPart(new Vector2(16, 16), "head", CharacterPart.PartType.Head);
@@ -54,6 +81,18 @@ namespace VelbeTo.Tests
             crate.FindActivityAnimation(ref source, ref origin);
 
             Assert.Equal(new Rectangle(0, 0, 32, 32), source);
+        }
+
+        [Fact]
+        public void AnEditorObjectTurnsAboutTheMiddleOfItsFrame()
+        {
+            Barrier crate = new Barrier(false, false, new Vector2(32, 16), "crate", false, 0);
+            Rectangle source = Rectangle.Empty;
+            Vector2 origin = Vector2.Zero;
+
+            crate.FindActivityAnimation(ref source, ref origin);
+
+            Assert.Equal(new Vector2(16, 8), origin);
         }
 
         [Fact]
@@ -86,6 +125,19 @@ namespace VelbeTo.Tests
             Shape circle = new Shape(Shape.ShapeType.circle, new[] { new Vector2(2, 0), Vector2.Zero }, Vector2.Zero);
 
             Assert.All(circle.Normals, normal => Assert.Equal(Math.Abs(normal.X), Math.Abs(normal.Y)));
+        }
+
+        [Fact]
+        public void ACircleClearOfASquaresCornerIsNotPushed()
+        {
+            Shape square = new Shape(Shape.ShapeType.rectangle, Shape.OrderVertecies(Square(0)), Vector2.Zero);
+
+            foreach (Vector2 corner in new[] { new Vector2(14, 14), new Vector2(-14, 14), new Vector2(-14, -14), new Vector2(14, -14) })
+            {
+                Shape ball = new Shape(Shape.ShapeType.circle, new[] { new Vector2(5, 0), Vector2.Zero }, corner);
+                Assert.Equal(Vector2.Zero, square.Collision(ball));
+                Assert.Equal(Vector2.Zero, ball.Collision(square));
+            }
         }
 
         [Fact]
@@ -154,6 +206,28 @@ namespace VelbeTo.Tests
         }
 
         [Fact]
+        public void ARemovedSpawnPointIsOfferedNoMore()
+        {
+            Spawner spawner = new Spawner();
+            SpawnPoint filled = new SpawnPoint(new Rectangle(0, 0, 32, 32));
+            SpawnPoint empty = new SpawnPoint(new Rectangle(64, 0, 32, 32));
+            SpawnPoint kept = new SpawnPoint(new Rectangle(128, 0, 32, 32));
+            spawner.AddSpawnpoint(filled);
+            spawner.AddSpawnpoint(empty);
+            spawner.AddSpawnpoint(kept);
+            Item decoy = (Item)new Item(new Vector2(16, 16), "decoy", false, 1, "zomzom").CopyWorldObject(new Item(Vector2.Zero, null));
+            spawner.Spawn(filled, decoy);
+
+            spawner.RemoveSpawnpoint(filled);
+            spawner.RemoveSpawnpoint(empty);
+
+            Random random = new Random(1);
+            Assert.All(Enumerable.Range(0, 8), i => Assert.Same(kept, spawner.GetRandomSpawnPoint(random)));
+            Assert.Same(kept, spawner.GetRandomFilledSpawnPoint(random));
+            Assert.Null(decoy.SpawnPointOwner);
+        }
+
+        [Fact]
         public void ACopiedWeaponsClipStartsWithTheBulletsOnPickUp()
         {
             Item pistol = new Item(new Vector2(16, 16), "pistol", false, 1, weaponAttackType.Projectile, 10, 30, false, 300, 5, 20,
@@ -164,6 +238,19 @@ namespace VelbeTo.Tests
 
             Assert.Equal(12, copy.WEAPONCurrentAmmo);
             Assert.Equal(copy.WEAPONCurrentAmmo, pistol.NumBulletsOnPickUp);
+        }
+
+        [Fact]
+        public void WeaponsSharingABulletOrNamedLikeItLoad()
+        {
+            Item pistol = new Item(new Vector2(16, 16), "pistol", false, 1, weaponAttackType.Projectile, 10, 30, false, 300, 5, 20,
+                0, 0, 8, 3, 64, "Stand", "Walk", "Throw", "Fire", new Vector2(4, 4));
+            Item twin = (Item)pistol.CopyWorldObject(new Item(Vector2.Zero, null));
+
+            SystemDataManager data = XboxContentLoader.LoadGameContent(new Shelf(new Dictionary<string, SWorldObject>
+                { { "pistol", new SWorldObject(pistol) }, { "twin", new SWorldObject(twin) }, { "pistol_Bullet", new SWorldObject(twin) } }), "Content");
+
+            Assert.Equal(new[] { "pistol", "pistol_Bullet", "twin" }, data.ItemTileSheets.Keys.OrderBy(key => key));
         }
 
         /// <summary>
@@ -202,6 +289,29 @@ namespace VelbeTo.Tests
         private static Map Yard(SystemDataManager data)
         {
             return new Map(32, 32, 20, 20, 200, 200, "yard", data);
+        }
+
+        /// <summary>
+        /// Content whose Item sheet holds the given items, every other sheet empty and every
+        /// texture null.
+        /// </summary>
+        private class Shelf : ContentManager
+        {
+            private readonly Dictionary<string, SWorldObject> items;
+
+            public Shelf(Dictionary<string, SWorldObject> items) : base(new GameServiceContainer())
+            {
+                this.items = items;
+            }
+
+            public override T Load<T>(string assetName)
+            {
+                if (assetName.EndsWith("/Item"))
+                {
+                    return (T)(object)items;
+                }
+                return typeof(T) == typeof(Texture2D) ? default(T) : Activator.CreateInstance<T>();
+            }
         }
 
         /// <summary>
