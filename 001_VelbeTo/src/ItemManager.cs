@@ -119,9 +119,7 @@ namespace VelbeTo
             for (int i = unSpawnedItems.Count - 1; i >= 0; i--)
             {
                 
-                // Adds only the whole-seconds component of elapsed time, so short frames add
-                // 0.
-                unSpawnedItems[i].RemovalTime += time.ElapsedGameTime.Seconds;
+                unSpawnedItems[i].RemovalTime += (float)time.ElapsedGameTime.TotalSeconds;
 
                 if (unSpawnedItems[i].RemovalTime > 25)
                 {

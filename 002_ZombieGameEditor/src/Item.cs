@@ -83,7 +83,7 @@ namespace ZombieGameEditor
         /// Runtime state, not saved; it is 0 after loading.
         /// </summary>
         [ContentSerializerIgnore]
-        private int removalTime;
+        private float removalTime;
         [ContentSerializerIgnore]
         private int WEAPONcurrentAmmoInClip;
         /// <summary>
@@ -345,7 +345,7 @@ namespace ZombieGameEditor
         }
 
         [ContentSerializerIgnore]
-        public int RemovalTime
+        public float RemovalTime
         {
             get { return removalTime; }
             // The only settable item value, since removal timing is runtime state.
