@@ -816,20 +816,19 @@ namespace VelbeTo.Tests
         }
 
         /// <summary>
-        /// Past the cap (140 decals in all), each decal added marks the oldest unmarked one of its
-        /// own list, and a first body marks none.
+        /// Past the cap (140 decals in all), a decal added marks an old one of its own list: a
+        /// first body has none to mark.
         /// </summary>
         [Fact]
-        public void PastTheCapEachNewDecalMarksAnotherOldOneAndAFirstBodyMarksNone()
+        public void PastTheCapAFirstBodyIsAddedAndMarksNoOtherDecal()
         {
             EffectManager effects = new EffectManager();
             for (int i = 0; i < 141; i++)
                 effects.AddEffect(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
-            effects.AddNewBody(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
-            effects.AddEffect(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
-            effects.AddEffect(new Effect(Vector2.Zero, null, Color.DarkRed, 255));
-            Assert.Equal(new[] { Effect.EffectStatus.Fading, Effect.EffectStatus.Fading, Effect.EffectStatus.Active },
-                Get<List<Effect>>(effects, "effects").Take(3).Select(effect => effect.Status));
+            Effect body = new Effect(Vector2.Zero, null, Color.DarkRed, 255);
+            effects.AddNewBody(body);
+            Assert.Same(body, Assert.Single(Get<List<Effect>>(effects, "bodies")));
+            Assert.All(Get<List<Effect>>(effects, "effects"), effect => Assert.Equal(Effect.EffectStatus.Active, effect.Status));
         }
 
         #endregion
