@@ -262,7 +262,9 @@ namespace VelbeTo
         /// <param name="screen"></param>
         public void AddScreen(GameScreen screen)
         {
-            // new screens go at index 0, so they update and take input before older screens
+            // new screens go at index 0, so they update and take input before older screens; a
+            // screen still on the stack (closing) moves there, so it is never on it twice
+            Screens.Remove(screen);
             Screens.Insert(0, screen);
         }
         

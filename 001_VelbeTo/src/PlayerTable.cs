@@ -129,8 +129,8 @@ namespace VelbeTo
                                 SelectionItems[j].ItemScale = 0.7f;
                                 redHeight += 30f;
                             }
-                            // Ready players turn green except in a live game; the colour is never
-                            // reset here, so a player who stops being ready stays green.
+                            // Ready players turn green except in a live game; the base Update colours
+                            // every row again each frame, so a player who stops being ready loses it.
                             if (gameSetup != GameSetupType.LiveGame 
                                 && networkComp.TheNetworkSession.LocalGamers[i].IsReady)
                             {
