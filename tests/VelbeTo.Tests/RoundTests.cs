@@ -872,10 +872,12 @@ namespace VelbeTo.Tests
         {
             for (int i = 0; !done(); i++)
             {
-                // The save thread adds popups too: the lists are copied first.
+                // The save thread adds popups too: the lists are copied first. A message box says
+                // which it is.
                 Assert.True(i < 1200, "Still waiting for " + what + "; screens: " + string.Join(", ",
                     play.ScreenManager.GetScreens.ToArray().SelectMany(manager => manager.Screens.ToArray()).Concat(play.Popups.ToArray())
-                        .Select(screen => screen.GetType().Name + " " + screen.TheCurrentScreenState)));
+                        .Select(screen => screen.GetType().Name + " " + screen.TheCurrentScreenState
+                            + (screen is MessageAcceptBox ? " (" + Get<string>(screen, "message") + ")" : ""))));
                 Fast(play, 1);
             }
         }
