@@ -374,9 +374,9 @@ namespace VelbeTo
                         tempBrain.aiType = InteractionType.Player;
                         ReactToWorldObject(tempBrain);
                         //if this player is closer to the ai - set it as their target
-                        if (distanceToTarget > (((WorldObject)p.Character).Center - AIInstance.Position).Length())
+                        if (distanceToTarget > (p.Character.Center - AIInstance.Position).Length())
                         {
-                            distanceToTarget = (((WorldObject)p.Character).Center - AIInstance.Position).Length();
+                            distanceToTarget = (p.Character.Center - AIInstance.Position).Length();
                             target = p;
                         }
                     }
@@ -552,7 +552,7 @@ namespace VelbeTo
             if (target.Alive == false && !aiInstance.Manager.GameOver)
                 target = aiInstance.Manager.GetNewPlayerTarget();
 
-            targetDirection = ((WorldObject)target.Character).Center - AIInstance.Position;
+            targetDirection = target.Character.Center - AIInstance.Position;
             distanceToTarget = targetDirection.Length();
             targetDirection.Normalize();
         }

@@ -143,32 +143,32 @@ namespace VelbeTo
             switch (RandomHelper.Random.Next(0,7))
             {
                 case 0:
-                    instance = new AiInstance(playerManager, (AI)((AI)manager.Ais["zomzom"]).CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
+                    instance = new AiInstance(playerManager, (AI)manager.Ais["zomzom"].CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
                     ((AI)(instance.Character)).Instance = instanceNum;
                     instance.AiParameters.aIType = AIType.RegZom;
                     break;
                 case 1:
-                    instance = new AiInstance(playerManager, (AI)((AI)manager.Ais["zomA"]).CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
+                    instance = new AiInstance(playerManager, (AI)manager.Ais["zomA"].CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
                     ((AI)(instance.Character)).Instance = instanceNum;
                     instance.AiParameters.aIType = AIType.AZom;
                     break;
                 case 2:
-                    instance = new AiInstance(playerManager, (AI)((AI)manager.Ais["zomB"]).CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
+                    instance = new AiInstance(playerManager, (AI)manager.Ais["zomB"].CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
                     ((AI)(instance.Character)).Instance = instanceNum;
                     instance.AiParameters.aIType = AIType.BZom;
                     break;
                 case 3:
-                    instance = new AiInstance(playerManager, (AI)((AI)manager.Ais["zomC"]).CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
+                    instance = new AiInstance(playerManager, (AI)manager.Ais["zomC"].CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
                     ((AI)(instance.Character)).Instance = instanceNum;
                     instance.AiParameters.aIType = AIType.CZom;
                     break;
                 case 4:
-                    instance = new AiInstance(playerManager, (AI)((AI)manager.Ais["zomD"]).CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
+                    instance = new AiInstance(playerManager, (AI)manager.Ais["zomD"].CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
                     ((AI)(instance.Character)).Instance = instanceNum;
                     instance.AiParameters.aIType = AIType.DZom;
                     break;
                 case 5:
-                    instance = new AiInstance(playerManager, (AI)((AI)manager.Ais["zomChPom"]).CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
+                    instance = new AiInstance(playerManager, (AI)manager.Ais["zomChPom"].CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
                     ((AI)(instance.Character)).Instance = instanceNum;
                     instance.AiParameters.aIType = AIType.PreTeen;
                     instance.AiParameters.maxHealth *= .5f;
@@ -178,7 +178,7 @@ namespace VelbeTo
                     instance.AiParameters.playerAttackDistance = 40;
                     break;
                 case 6:
-                    instance = new AiInstance(playerManager, (AI)((AI)manager.Ais["zomChick"]).CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
+                    instance = new AiInstance(playerManager, (AI)manager.Ais["zomChick"].CopyWorldObject(new AI(spawnLocation, map)), ZombieBrainType.Classic, this);
                     ((AI)(instance.Character)).Instance = instanceNum;
                     instance.AiParameters.aIType = AIType.PreTeen;
                     instance.AiParameters.maxHealth *= .5f;
@@ -192,21 +192,21 @@ namespace VelbeTo
             // Target, weapon and scaling are applied after the switch, so every case must assign
             // instance or this dereferences null.
             instance.Brain.Target = GetNewPlayerTarget();
-            instance.Renderer.CurrentWeapon = (Item)((Item)manager.Items[((AI)(instance.Character)).Weapon]).CopyWorldObject(new Item(Vector2.Zero, map));
+            instance.Renderer.CurrentWeapon = (Item)manager.Items[((AI)(instance.Character)).Weapon].CopyWorldObject(new Item(Vector2.Zero, map));
             // The weapon copy is only used for rendering, so its world object is destroyed at
             // once.
             instance.Renderer.CurrentWeapon.Destroy();
 
             aliveAiInstances.Add(instance);
-            // a is in 0.75 to 1.25 and b in 0.75 to 1.5; with AIMaxHealth 1 and a 1.0, health
-            // doubles.
-            float a = (((float)RandomHelper.Random.NextDouble()) * 0.5f) + 0.75f;
-            float b = (((float)RandomHelper.Random.NextDouble()) * 0.75f) + 0.75f; //0.75f + 0.75f (min and max multi - speed modder)
+            // healthScale is in 0.75 to 1.25 and speedScale in 0.75 to 1.5; with AIMaxHealth 1 and
+            // healthScale 1.0, health doubles.
+            float healthScale = (((float)RandomHelper.Random.NextDouble()) * 0.5f) + 0.75f;
+            float speedScale = (((float)RandomHelper.Random.NextDouble()) * 0.75f) + 0.75f; //0.75f + 0.75f (min and max multi - speed modder)
             // Health is scaled after the per-type halving, and health is reset so a new zombie
             // starts full.
-            instance.AiParameters.maxHealth *= (aiMaxHealth + a);
+            instance.AiParameters.maxHealth *= (aiMaxHealth + healthScale);
             instance.AiParameters.health = instance.AiParameters.maxHealth;
-            instance.AiParameters.movementSpeed *= (b + aiSpeed);
+            instance.AiParameters.movementSpeed *= (speedScale + aiSpeed);
         }
 
         /// <summary>
@@ -404,13 +404,13 @@ namespace VelbeTo
         public Vector2 GetNewTarget(Vector2 currentPosition, AiInstance Ai)
         {
             SpawnPoint randomSpawner;
-            Vector2 NothingSpace;
+            Vector2 toSpawner;
             do
             {
                 randomSpawner = GetRandomSpawner(spawnPoints);
-                NothingSpace = new Vector2(randomSpawner.WorldBounds.Center.X - currentPosition.X, randomSpawner.WorldBounds.Center.Y - currentPosition.Y);
+                toSpawner = new Vector2(randomSpawner.WorldBounds.Center.X - currentPosition.X, randomSpawner.WorldBounds.Center.Y - currentPosition.Y);
             }
-            while(NothingSpace.Length() < Ai.AiParameters.barrierDetectionDist
+            while(toSpawner.Length() < Ai.AiParameters.barrierDetectionDist
                 && spawnPoints.Exists(point => Vector2.Distance(new Vector2(point.WorldBounds.Center.X, point.WorldBounds.Center.Y), currentPosition) >= Ai.AiParameters.barrierDetectionDist));
 
             // Returns the spawner's top-left corner, not the center used in the distance test.

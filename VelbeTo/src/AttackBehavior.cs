@@ -22,7 +22,7 @@ namespace VelbeTo
         {
             ResetReaction();
             WorldObjectBrain worldObjectBrain = (WorldObjectBrain)otherBrains;
-            Vector2 distVect = ((ZombieGameEditor.Shape)worldObjectBrain.SourceWorldObject.Bounds[0]).DistanceTo(Brain.AIInstance.Position);
+            Vector2 distVect = worldObjectBrain.SourceWorldObject.Bounds[0].DistanceTo(Brain.AIInstance.Position);
             attackDirection.X = 0;
             attackDirection.Y = 0;
             float distance = distVect.Length();

@@ -82,7 +82,7 @@ namespace VelbeTo
                     // The source rectangle and origin are written into shared fields, so each call
                     // overwrites the previous barrier's values.
                     barrier.FindActivityAnimation(ref this.tempRectPtr, ref this.tempPointPtr);
-                    batch.Draw(texture, new Rectangle((int) barrier.Center.X, (int) barrier.Center.Y, (int) barrier.FrameSize.X, (int) barrier.FrameSize.Y), new Rectangle?(this.tempRectPtr), Color.White, barrier.Rotation, this.tempPointPtr, SpriteEffects.None, 1f);
+                    batch.Draw(texture, new Rectangle((int) barrier.Center.X, (int) barrier.Center.Y, (int) barrier.FrameSize.X, (int) barrier.FrameSize.Y), this.tempRectPtr, Color.White, barrier.Rotation, this.tempPointPtr, SpriteEffects.None, 1f);
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace VelbeTo
                         barrier.Visible = true;
                         Texture2D texture = Game1.DataManager.BarriersTileSheets[barrier.Name];
                         barrier.FindActivityAnimation(ref this.tempRectPtr, ref this.tempPointPtr);
-                        batch.Draw(texture, new Rectangle((int) barrier.Center.X, (int) barrier.Center.Y, (int) barrier.FrameSize.X, (int) barrier.FrameSize.Y), new Rectangle?(this.tempRectPtr), Color.White, barrier.Rotation, this.tempPointPtr, SpriteEffects.None, 1f);
+                        batch.Draw(texture, new Rectangle((int) barrier.Center.X, (int) barrier.Center.Y, (int) barrier.FrameSize.X, (int) barrier.FrameSize.Y), this.tempRectPtr, Color.White, barrier.Rotation, this.tempPointPtr, SpriteEffects.None, 1f);
                     }
                     else
                     {
@@ -126,7 +126,7 @@ namespace VelbeTo
                     // must be a key there and not in BarriersTileSheets.
                     Texture2D texture = Game1.DataManager.OverheadBarrierTileSheets[barrier.Name];
                     barrier.FindActivityAnimation(ref this.tempRectPtr, ref this.tempPointPtr);
-                    batch.Draw(texture, new Rectangle((int) barrier.Center.X, (int) barrier.Center.Y, (int) barrier.FrameSize.X, (int) barrier.FrameSize.Y), new Rectangle?(this.tempRectPtr), Color.White, barrier.Rotation, this.tempPointPtr, SpriteEffects.None, 1f);
+                    batch.Draw(texture, new Rectangle((int) barrier.Center.X, (int) barrier.Center.Y, (int) barrier.FrameSize.X, (int) barrier.FrameSize.Y), this.tempRectPtr, Color.White, barrier.Rotation, this.tempPointPtr, SpriteEffects.None, 1f);
                 }
             }
         }

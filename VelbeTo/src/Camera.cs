@@ -16,10 +16,10 @@ namespace VelbeTo
         private RectangleF visibleArea;
         private Vector2 zoom = Vector2.One;
         protected Map map;
-        protected List<Player> players = new List<Player>(0x10);
-        protected List<Barrier> barriersInCamera = new List<Barrier>(0x40);
-        protected List<Item> itemsInCamera = new List<Item>(0x20);
-        protected List<Character> zombiesInCamera = new List<Character>(0x20);
+        protected List<Player> players = new List<Player>(16);
+        protected List<Barrier> barriersInCamera = new List<Barrier>(64);
+        protected List<Item> itemsInCamera = new List<Item>(32);
+        protected List<Character> zombiesInCamera = new List<Character>(32);
         protected bool Changed = true;
         private Vector3 matrixRotOrigin = new Vector3();
         private Vector3 matrixScreenPos = new Vector3();
@@ -50,9 +50,9 @@ namespace VelbeTo
             {
                 // Clears the previous frame's flags first; the rebuild below skips objects already
                 // flagged visible so shapes spanning several tiles are added once.
-                foreach (Item item2 in this.itemsInCamera)
+                foreach (Item item in this.itemsInCamera)
                 {
-                    item2.Visible = false;
+                    item.Visible = false;
                 }
                 this.itemsInCamera.Clear();
                 foreach (Barrier barrier in this.barriersInCamera)
@@ -71,13 +71,13 @@ namespace VelbeTo
                 }
                 this.players.Clear();
                 CollisionTile tile = null;
-                Vector2 vector = this.map.collisionTileCoordsVector(this.VisibleArea.X, this.VisibleArea.Y);
+                Vector2 startTile = this.map.collisionTileCoordsVector(this.VisibleArea.X, this.VisibleArea.Y);
                 // One extra tile on each axis covers a partial tile at the far edge.
-                Vector2 vector2 = new Vector2((vector.X + (this.VisibleArea.Width / ((float) this.map.CollisionCellWidth))) + 1f, (vector.Y + (this.VisibleArea.Height / ((float) this.map.CollisionCellHeight))) + 1f);
+                Vector2 endTile = new Vector2((startTile.X + (this.VisibleArea.Width / this.map.CollisionCellWidth)) + 1f, (startTile.Y + (this.VisibleArea.Height / this.map.CollisionCellHeight)) + 1f);
                 Vector2 sizeOfCollisionTiles = this.map.SizeOfCollisionTiles;
-                for (int i = (int) vector.X; i < vector2.X; i++)
+                for (int i = (int) startTile.X; i < endTile.X; i++)
                 {
-                    for (int j = (int) vector.Y; j < vector2.Y; j++)
+                    for (int j = (int) startTile.Y; j < endTile.Y; j++)
                     {
                         // Out-of-range tiles are skipped.
                         if ((((i >= 0) && (i < sizeOfCollisionTiles.X)) && (j >= 0)) && (j < sizeOfCollisionTiles.Y))
@@ -97,7 +97,7 @@ namespace VelbeTo
                                     }
                                     else if (partOf.GetType() == typeof(AI))
                                     {
-                                        this.zombiesInCamera.Add((Character) ((AI) partOf));
+                                        this.zombiesInCamera.Add((AI) partOf);
                                     }
                                     else if (partOf.GetType() == typeof(Player))
                                     {

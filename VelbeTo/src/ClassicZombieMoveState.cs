@@ -31,7 +31,7 @@ namespace VelbeTo
             }
             else
             {
-                owner.ReactToWO(((ZombieGameEditor.WorldObject)owner.AIInstance.SourceAI).Map);
+                owner.ReactToWO(owner.AIInstance.SourceAI.Map);
             }
 
         }

@@ -20,7 +20,7 @@ namespace VelbeTo
             base.ResetReaction();
             this.pullDirection.X = 0f;
             this.pullDirection.Y = 0f;
-            float num = aiParams.perMemberWeight;
+            float weight = aiParams.perMemberWeight;
             // No pull inside endCohesionRange, so members close together are left to other
             // behaviours.
             if ((base.Brain.ReactionDistance > 0f) && (base.Brain.ReactionDistance > aiParams.endCohesionRange))
@@ -30,8 +30,8 @@ namespace VelbeTo
                 // Squared falloff over the band from endCohesionRange to detectionDist: with the
                 // range 100, detectionDist 300 and distance 200 the weight is scaled by 0.25.
                 // detectionDist equal to endCohesionRange divides by zero.
-                num *= (float) Math.Pow(((double) (base.Brain.ReactionDistance - aiParams.endCohesionRange)) / ((double) (aiParams.detectionDist - aiParams.endCohesionRange)), 2.0);
-                this.pullDirection = this.pullDirection * num;
+                weight *= (float) Math.Pow(((double) (base.Brain.ReactionDistance - aiParams.endCohesionRange)) / ((double) (aiParams.detectionDist - aiParams.endCohesionRange)), 2.0);
+                this.pullDirection = this.pullDirection * weight;
                 this.reacted = true;
                 this.directionReaction = this.pullDirection;
             }

@@ -130,8 +130,8 @@ namespace VelbeTo
             var emitters = particleEffects["WallSpray"];
             foreach (ProjectMercury.Emitters.Emitter e in emitters)
             {
-                ConeEmitter e2 = (ConeEmitter)e;
-                e2.Direction = rotation;
+                ConeEmitter cone = (ConeEmitter)e;
+                cone.Direction = rotation;
             }
             particleEffects["WallSpray"].Trigger(position);
         }
@@ -168,8 +168,8 @@ namespace VelbeTo
             // Every emitter here must be a ConeEmitter so the spray points along rotation.
             foreach (var e in particleEffects["CombinedBloodSpray"] as List<ProjectMercury.Emitters.Emitter>)
             {
-                ConeEmitter e2 = (ConeEmitter)e;
-                e2.Direction = rotation;
+                ConeEmitter cone = (ConeEmitter)e;
+                cone.Direction = rotation;
 
             }
             particleEffects["CombinedBloodSpray"].Trigger(position);

@@ -11,7 +11,7 @@ namespace VelbeTo
     class GameBackground : GameItem
     {
         int[,] map = new int[50, 50];
-        Texture2D texture2D, Character;
+        Texture2D tileSheet, Character;
         Rectangle rectangle;
         Color transitionShader;
         SpriteBatch spriteBatch;
@@ -35,7 +35,7 @@ namespace VelbeTo
         {
             base.LoadContent();
             GameManager gameManager = (GameManager)GameScreenList_t["GameManager"];
-            texture2D = Content.Load<Texture2D>("OfficeMapTiles");
+            tileSheet = Content.Load<Texture2D>("OfficeMapTiles");
             Character = Content.Load<Texture2D>("Characters");
             spriteBatch = CurrentManager.SpriteBatch;
             spriteFont = CurrentManager.SpriteFont;
@@ -45,7 +45,7 @@ namespace VelbeTo
             base.UnloadContent();
             // Disposes textures loaded through the shared ContentManager; loading them again from
             // that manager may return the disposed objects.
-            texture2D.Dispose();
+            tileSheet.Dispose();
             Character.Dispose();
         }
         #endregion
@@ -54,7 +54,7 @@ namespace VelbeTo
         {
             base.Update(gametime);
             float transition = transitionMovementPercent / 100f;
-            transitionShader = new Color((float)1f, (float)1f, (float)1f, transition);
+            transitionShader = new Color(1f, 1f, 1f, transition);
             //This if statement activates the song playback upon first entering the current screen.
             if (TheCurrentScreenState == CurrentScreenState.Active &&
                 !initializeStartButton)
@@ -124,7 +124,7 @@ namespace VelbeTo
                         50, 50);
 
                     // Draws the item on the map.
-                    spriteBatch.Draw(texture2D,
+                    spriteBatch.Draw(tileSheet,
                         new Vector2(50 * col * scale - TranslationMod.X,
                             50 * row * scale - TranslationMod.Y),
                         rectangle, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 1f);

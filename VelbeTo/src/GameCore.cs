@@ -80,10 +80,8 @@ namespace VelbeTo
 
             base.HandleInput(keyboardInput);
 
-            PlayerIndex playerIndex = PlayerIndex.One;
-
             // The result of this call is discarded.
-            keyboardInput.ButtonPressed(playerIndex, Buttons.A);
+            keyboardInput.ButtonPressed(PlayerIndex.One, Buttons.A);
 
             playerManager.HandleInput(keyboardInput);
 

@@ -149,7 +149,7 @@ namespace VelbeTo
             if (networkComp != null && networkComp.TheNetworkSession != null)
             {
                 Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
-                Vector2 viewportSize = new Vector2((float)viewport.Width, (float)viewport.Height);
+                Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
 
      
                 // Full-screen black backdrop at depth 0.11 sits behind the text and bars drawn at

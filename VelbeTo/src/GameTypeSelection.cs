@@ -81,18 +81,18 @@ namespace VelbeTo
                     {
                         // Requires the "JoinGameSignIn" entry to be a JoinGameSignIn, otherwise
                         // the cast throws.
-                        JoinGameSignIn mode = (JoinGameSignIn)MenuScreenList_t["JoinGameSignIn"];
+                        JoinGameSignIn signInScreen = (JoinGameSignIn)MenuScreenList_t["JoinGameSignIn"];
 
-                        mode.GameSetup = gameSetup;
+                        signInScreen.GameSetup = gameSetup;
 
                         if (item.Text == Strings.FirstToGo && item.IsSelected)
                         {
-                            mode.GameMode_t = GameMode.FirstToGo;
+                            signInScreen.GameMode_t = GameMode.FirstToGo;
                         }
 
                         if (item.Text == Strings.Survival && item.IsSelected)
                         {
-                            mode.GameMode_t = GameMode.Survival;
+                            signInScreen.GameMode_t = GameMode.Survival;
                         }
                     }
                 }

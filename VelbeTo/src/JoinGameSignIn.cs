@@ -338,14 +338,14 @@ namespace VelbeTo
             // Drawing the Strings and Images...
             for (int i = 0; i < 4; i++)
             {
-                // Despite the name, true means a gamer for this index has been found.
-                bool PlayerIndexNotAdded = false;
+                // True once a gamer for this index has been found.
+                bool gamerFound = false;
 
                 for (int j = 0; j < localGamersPlaying.Count; j++)
                 {
                     if ((int)localGamersPlaying[j].PlayerIndex == i)
                     {
-                        PlayerIndexNotAdded = true;
+                        gamerFound = true;
 
                         if (i == 0)
                         {
@@ -438,7 +438,7 @@ namespace VelbeTo
                     }
                 }
 
-                if (PlayerIndexNotAdded == false)
+                if (gamerFound == false)
                 {
                     if (i == 0)
                     {
@@ -524,17 +524,17 @@ namespace VelbeTo
                 localGamersPlaying, ScreenManager, this);
 
             NetworkSessionProperties networkSessionProperties = new NetworkSessionProperties();
-            networkSessionProperties[0] = (int)gameMode;
+            networkSessionProperties[(int)SessionProperty.GameMode] = (int)gameMode;
 
             // Slot 0 carries the game mode and slot 1 the private flag. JoinNetworkSession reads
             // slot 1 back to tell a private invited session from a public one.
             if (gameSetup == GameSetupType.LivePrivate)
             {
-                networkSessionProperties[1] = 1;
+                networkSessionProperties[(int)SessionProperty.PrivateGame] = 1;
             }
             else
             {
-                networkSessionProperties[1] = 0;
+                networkSessionProperties[(int)SessionProperty.PrivateGame] = 0;
             }
 
             // If it is a Local game...
@@ -576,10 +576,10 @@ namespace VelbeTo
             }
 
             // Find the sessions component.
-            NetworkComponent networkSessionComponent2 = NetworkComponent.FindSessionComponent(this.ScreenManager.Game);
+            NetworkComponent sessionComponent = NetworkComponent.FindSessionComponent(this.ScreenManager.Game);
 
             // Add local gamers to the sessions component.
-            networkSessionComponent2.LocalGamersPlaying = localGamersPlaying;
+            sessionComponent.LocalGamersPlaying = localGamersPlaying;
 
             SelectionItems[0].itemActivated();
         }
@@ -691,8 +691,8 @@ namespace VelbeTo
 
             // Since no games are available that we can join so we just make our own.
             NetworkSessionProperties networkSessionProperties = new NetworkSessionProperties();
-            networkSessionProperties[0] = (int)gameMode;
-            networkSessionProperties[1] = 0;
+            networkSessionProperties[(int)SessionProperty.GameMode] = (int)gameMode;
+            networkSessionProperties[(int)SessionProperty.PrivateGame] = 0;
 
             NetworkComponent.Create(ScreenManager, NetworkSession.Create(NetworkSessionType.PlayerMatch,
                     ScreenManager.MaxLocalGamers, ScreenManager.MaxGamers[gameMode], 0, networkSessionProperties));
@@ -718,7 +718,7 @@ namespace VelbeTo
                     networkSession = NetworkSession.EndJoinInvited(result);
 
                     // Take over whether the invited session is private or not.
-                    if (networkSession.SessionProperties[1].Value == 1)
+                    if (networkSession.SessionProperties[(int)SessionProperty.PrivateGame].Value == 1)
                     {
                         gameSetup = GameSetupType.LivePrivate;
                         ScreenManager.GameSetupType_t = GameSetupType.LivePrivate;

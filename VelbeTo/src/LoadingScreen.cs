@@ -63,17 +63,17 @@ namespace VelbeTo
             SpriteFont spriteFont = base.ScreenManager.PopupList["StartMenuPopup"].CurrentManager.SpriteFont;
             string message = Strings.Loading;
             Viewport viewport = base.ScreenManager.GraphicsDevice.Viewport;
-            Vector2 x = new Vector2((float)viewport.Width, (float)viewport.Height);
+            Vector2 screenSize = new Vector2(viewport.Width, viewport.Height);
 
-            Vector2 vector3 = spriteFont.MeasureString(message);
-            Vector2 position = (x - vector3) / 2f;
+            Vector2 textSize = spriteFont.MeasureString(message);
+            Vector2 position = (screenSize - textSize) / 2f;
 
             Color color = Color.White;
 
             this.loadAnimationTimer += gameTime.ElapsedGameTime;
             // Adds 0 to 9 dots, one more every 0.2 seconds, wrapping every 2 seconds.
-            int num = ((int)(this.loadAnimationTimer.TotalSeconds * 5.0)) % 10;
-            message = message + new string('.', num);
+            int dotCount = ((int)(this.loadAnimationTimer.TotalSeconds * 5.0)) % 10;
+            message = message + new string('.', dotCount);
 
             // Pulses brightness between 0.4 and 1.0.
             this.colorFader = (((float)Math.Sin(this.loadAnimationTimer.TotalSeconds * 4.0)) * 0.3f) + 0.7f;
@@ -81,19 +81,19 @@ namespace VelbeTo
             // The popup layer's batch is already begun, BackToFront with non-premultiplied alpha.
             if (InstrucCounter == 0)
             {
-                spriteBatch.Draw(this.Shot1, new Rectangle(0, 0, (int)x.X, (int)x.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
+                spriteBatch.Draw(this.Shot1, new Rectangle(0, 0, (int)screenSize.X, (int)screenSize.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
             }
             else if (InstrucCounter == 1)
             {
-                spriteBatch.Draw(this.Shot2, new Rectangle(0, 0, (int)x.X, (int)x.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
+                spriteBatch.Draw(this.Shot2, new Rectangle(0, 0, (int)screenSize.X, (int)screenSize.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
             }
             else if (InstrucCounter == 2)
             {
-                spriteBatch.Draw(this.Shot3, new Rectangle(0, 0, (int)x.X, (int)x.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
+                spriteBatch.Draw(this.Shot3, new Rectangle(0, 0, (int)screenSize.X, (int)screenSize.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
             }
             else if (InstrucCounter == 3)
             {
-                spriteBatch.Draw(this.Shot4, new Rectangle(0, 0, (int)x.X, (int)x.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
+                spriteBatch.Draw(this.Shot4, new Rectangle(0, 0, (int)screenSize.X, (int)screenSize.Y), null, Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.None, 1f);
             }
 
             // The A prompt shows while paging; once the last page is passed, the loading text

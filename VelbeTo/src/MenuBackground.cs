@@ -49,22 +49,22 @@ namespace VelbeTo
                 CurrentManager.Screens.Contains(MenuScreenList_t["MainMenu"]))
             {
                 // transitionMovementPercent is read as 0 to 100; e.g. 50 gives alpha 0.5.
-                float percentAlpha = (float)transitionMovementPercent / 100;
+                float percentAlpha = transitionMovementPercent / 100;
                 transitionShader = new Color(1f, 1f, 1f, percentAlpha);
             }
             else if (CurrentManager.Screens.Contains(MenuScreenList_t["StartButton"]))
             {
-                float percentAlpha = (float)MenuScreenList_t["StartButton"].transitionMovementPercent / 100;
+                float percentAlpha = MenuScreenList_t["StartButton"].transitionMovementPercent / 100;
                 transitionShader = new Color(1f, 1f, 1f, percentAlpha);
             }
             else if (CurrentManager.Screens.Contains(MenuScreenList_t["MainMenu"]))
             {
-                float percentAlpha = (float)MenuScreenList_t["MainMenu"].transitionMovementPercent / 100;
+                float percentAlpha = MenuScreenList_t["MainMenu"].transitionMovementPercent / 100;
                 transitionShader = new Color(1f, 1f, 1f, percentAlpha);
             }
             else
             {
-                float percentAlpha = (float)transitionMovementPercent / 100;
+                float percentAlpha = transitionMovementPercent / 100;
                 transitionShader = new Color(1f, 1f, 1f, percentAlpha);
             }
 

@@ -25,142 +25,142 @@ namespace VelbeTo
 
         private bool CheckIfAllPlayersInCamera()
         {
-            bool flag = true;
+            bool allInCamera = true;
             PlayerInstance player = this.playerManager.Player1;
             if ((player != null) && !this.CheckIfPlayerInCamera(player))
             {
-                flag = false;
+                allInCamera = false;
             }
             player = this.playerManager.Player2;
             if ((player != null) && !this.CheckIfPlayerInCamera(player))
             {
-                flag = false;
+                allInCamera = false;
             }
             player = this.playerManager.Player3;
             if ((player != null) && !this.CheckIfPlayerInCamera(player))
             {
-                flag = false;
+                allInCamera = false;
             }
             player = this.playerManager.Player4;
             if ((player != null) && !this.CheckIfPlayerInCamera(player))
             {
-                flag = false;
+                allInCamera = false;
             }
-            return flag;
+            return allInCamera;
         }
 
         private Vector2 AveragePlayerPosition()
         {
             float x = 0f;
             float y = 0f;
-            float num3 = 0f;
+            float livePlayers = 0f;
             if ((this.playerManager.Player1 != null) && this.playerManager.Player1.Alive)
             {
                 x += this.playerManager.Player1.Position.X;
                 y += this.playerManager.Player1.Position.Y;
-                num3 += 1f;
+                livePlayers += 1f;
             }
             if ((this.playerManager.Player2 != null) && this.playerManager.Player2.Alive)
             {
                 x += this.playerManager.Player2.Position.X;
                 y += this.playerManager.Player2.Position.Y;
-                num3 += 1f;
+                livePlayers += 1f;
             }
             if ((this.playerManager.Player3 != null) && this.playerManager.Player3.Alive)
             {
                 x += this.playerManager.Player3.Position.X;
                 y += this.playerManager.Player3.Position.Y;
-                num3 += 1f;
+                livePlayers += 1f;
             }
             if ((this.playerManager.Player4 != null) && this.playerManager.Player4.Alive)
             {
                 x += this.playerManager.Player4.Position.X;
                 y += this.playerManager.Player4.Position.Y;
-                num3 += 1f;
+                livePlayers += 1f;
             }
             // With no live player the current position is kept.
-            if (num3 == 0f)
+            if (livePlayers == 0f)
             {
                 return this.Position;
             }
-            return new Vector2(x / num3, y / num3);
+            return new Vector2(x / livePlayers, y / livePlayers);
         }
 
         private float UpdateScale()
         {
             float distance;
-            float num2;
-            float num3 = 0f;
-            int num4 = 0;
+            float newScale;
+            float farthestDistance = 0f;
+            int livePlayers = 0;
 
             if ((this.playerManager.Player1 != null) && this.playerManager.Player1.Alive)
             {
-                num3 = Vector2.Distance(this.playerManager.Player1.Position, base.Position);
-                num4++;
+                farthestDistance = Vector2.Distance(this.playerManager.Player1.Position, base.Position);
+                livePlayers++;
             }
             if ((this.playerManager.Player2 != null) && this.playerManager.Player2.Alive)
             {
                 distance = Vector2.Distance(this.playerManager.Player2.Position, base.Position);
-                if (distance > num3)
+                if (distance > farthestDistance)
                 {
-                    num3 = distance;
+                    farthestDistance = distance;
                 }
-                num4++;
+                livePlayers++;
             }
             if ((this.playerManager.Player3 != null) && this.playerManager.Player3.Alive)
             {
                 distance = Vector2.Distance(this.playerManager.Player3.Position, base.Position);
-                if (distance > num3)
+                if (distance > farthestDistance)
                 {
-                    num3 = distance;
+                    farthestDistance = distance;
                 }
-                num4++;
+                livePlayers++;
             }
             if ((this.playerManager.Player4 != null) && this.playerManager.Player4.Alive)
             {
                 distance = Vector2.Distance(this.playerManager.Player4.Position, base.Position);
-                if (distance > num3)
+                if (distance > farthestDistance)
                 {
-                    num3 = distance;
+                    farthestDistance = distance;
                 }
-                num4++;
+                livePlayers++;
             }
             // Quadratic zoom in the farthest player's distance from the camera centre: 0 gives
             // 1.25, 500 gives 0.675; then clamped to 0.7 to 1.
-            num2 = (0.0000013f*((float) System.Math.Pow((double) num3, 2.0))) - (0.0018f*num3) + 1.25f;
-            if (num2 > this.maxScale)
+            newScale = (0.0000013f*((float) System.Math.Pow(farthestDistance, 2.0))) - (0.0018f*farthestDistance) + 1.25f;
+            if (newScale > this.maxScale)
             {
-                num2 = this.maxScale;
+                newScale = this.maxScale;
             }
-            else if (num2 < this.minScale)
+            else if (newScale < this.minScale)
             {
-                num2 = this.minScale;
+                newScale = this.minScale;
             }
             // A single live player always gets full scale.
-            if (num4 == 1)
+            if (livePlayers == 1)
             {
                 return this.maxScale;
             }
-            return num2;
+            return newScale;
         }
 
         private void UpdateCameraPosition()
         {
-            Vector2 vector = this.AveragePlayerPosition();
+            Vector2 averagePosition = this.AveragePlayerPosition();
             Vector2 position = base.Position;
             float scale = base.Scale;
             // Each axis is tried on its own and rolled back if any player would leave view, so one
             // axis can still follow when the other cannot.
-            base.Position = new Vector2(vector.X, base.Position.Y);
-            float num3 = this.UpdateScale();
-            base.Scale = num3;
+            base.Position = new Vector2(averagePosition.X, base.Position.Y);
+            float newScale = this.UpdateScale();
+            base.Scale = newScale;
             if (!this.CheckIfAllPlayersInCamera())
             {
                 base.Position = new Vector2(position.X, base.Position.Y);
                 base.Scale = scale;
             }
-            base.Position = new Vector2(base.Position.X, vector.Y);
-            base.Scale = num3;
+            base.Position = new Vector2(base.Position.X, averagePosition.Y);
+            base.Scale = newScale;
             if (!this.CheckIfAllPlayersInCamera())
             {
                 base.Position = new Vector2(base.Position.X, position.Y);

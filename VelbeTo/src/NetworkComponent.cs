@@ -132,7 +132,7 @@ namespace VelbeTo
 			PlayerTag gamertag = (PlayerTag)e.Gamer.Tag;
 
 			//if we are assigning teams manually it is handled in SetTeams below
-			if (networkSession.SessionType == NetworkSessionType.PlayerMatch && networkSession.SessionProperties[1] == 0)
+			if (networkSession.SessionType == NetworkSessionType.PlayerMatch && networkSession.SessionProperties[(int)SessionProperty.PrivateGame] == 0)
 			{
 				SetTeams();
 			}
@@ -218,7 +218,7 @@ namespace VelbeTo
 
 		void GamerLeft(object sender, GamerLeftEventArgs e)
 		{
-			if (networkSession.SessionState != NetworkSessionState.Playing && networkSession.SessionType == NetworkSessionType.PlayerMatch && networkSession.SessionProperties[1] == 0)
+			if (networkSession.SessionState != NetworkSessionState.Playing && networkSession.SessionType == NetworkSessionType.PlayerMatch && networkSession.SessionProperties[(int)SessionProperty.PrivateGame] == 0)
 			{
 				SetTeams();
 			}

@@ -104,8 +104,8 @@ namespace VelbeTo
                     {
                         if (gamer.Gamertag == signedGamer.Gamertag)
                         {
-                            PlayerTag tag2 = (PlayerTag)signedGamer.Tag;
-                            spriteBatch.DrawString(spriteFont, tag2.profileStats.zombiesKilled.ToString(), new Vector2(w + 20, 240),
+                            PlayerTag signedInTag = (PlayerTag)signedGamer.Tag;
+                            spriteBatch.DrawString(spriteFont, signedInTag.profileStats.zombiesKilled.ToString(), new Vector2(w + 20, 240),
                             new Color(Color.White, transitionMovementPercent / 100), 0, new Vector2(0, 0), .6f, SpriteEffects.None, .5f);
                         }
                     }

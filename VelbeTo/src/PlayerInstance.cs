@@ -721,23 +721,23 @@ namespace VelbeTo
                 // Alpha oscillates between 0.15 and 0.45 at 4 radians per second, so the ring
                 // pulses under the player, coloured per controller and spinning at one radian per
                 // second.
-                float pulse1 = (float)(Math.Sin(time.TotalGameTime.TotalSeconds * 4) * 0.15f) + 0.3f;
+                float ringPulse = (float)(Math.Sin(time.TotalGameTime.TotalSeconds * 4) * 0.15f) + 0.3f;
 
                 if (playerIndex == Microsoft.Xna.Framework.PlayerIndex.One)
                 {
-                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.Red, pulse1), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
+                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.Red, ringPulse), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
                 }
                 else if (playerIndex == Microsoft.Xna.Framework.PlayerIndex.Two)
                 {
-                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.Blue, pulse1), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
+                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.Blue, ringPulse), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
                 }
                 else if (playerIndex == Microsoft.Xna.Framework.PlayerIndex.Three)
                 {
-                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.Green, pulse1), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
+                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.Green, ringPulse), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
                 }
                 else if (playerIndex == Microsoft.Xna.Framework.PlayerIndex.Four)
                 {
-                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.White, pulse1), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
+                    batch.Draw(Game1.DataManager.Ring, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 200, 200), null, new Color(Color.White, ringPulse), (float)time.TotalGameTime.TotalSeconds, new Vector2(100, 100), SpriteEffects.None, 1.00f);
                 }
 
                 renderer.Render(batch);
@@ -752,18 +752,18 @@ namespace VelbeTo
 
             if (moveSpeedMod > 1)
             {
-                float pulse3 = (float)(Math.Sin(time.TotalGameTime.TotalSeconds * 4) * 0.3f) + 0.7f;
+                float speedBonusPulse = (float)(Math.Sin(time.TotalGameTime.TotalSeconds * 4) * 0.3f) + 0.7f;
 
-                batch.Draw(Game1.DataManager.SpeedBonus, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 100, 100), null, new Color(Color.White, pulse3), 0f, new Vector2(75, 75), SpriteEffects.None, 1f);
+                batch.Draw(Game1.DataManager.SpeedBonus, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 100, 100), null, new Color(Color.White, speedBonusPulse), 0f, new Vector2(75, 75), SpriteEffects.None, 1f);
 
             }
 
             if (bonusDamage > 1)
             {
 
-                float pulse2 = (float)(Math.Sin(time.TotalGameTime.TotalSeconds * 4) * 0.3f) + 0.7f;
+                float damageBonusPulse = (float)(Math.Sin(time.TotalGameTime.TotalSeconds * 4) * 0.3f) + 0.7f;
 
-                batch.Draw(Game1.DataManager.DamageBonus, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 100, 100), null, new Color(Color.White, pulse2), 0f, new Vector2(75, 75), SpriteEffects.None, 1f);
+                batch.Draw(Game1.DataManager.DamageBonus, new Rectangle((int)(player.Center.X + 7), (int)(player.Center.Y - 7), 100, 100), null, new Color(Color.White, damageBonusPulse), 0f, new Vector2(75, 75), SpriteEffects.None, 1f);
             }
         }
         #endregion
@@ -778,7 +778,7 @@ namespace VelbeTo
             }
         }
 
-        public void ReviveCharge(PlayerInstance player)
+        public void ReviveCharge(PlayerInstance reviver)
         {
 
             // Each charge adds 5%. Death sets reviveLevel to 0, so twenty charges revive the
@@ -788,7 +788,7 @@ namespace VelbeTo
 
             if (reviveLevel >= 1f)
             {
-                player.AddRevive();
+                reviver.AddRevive();
                 Revive();
             }
         }

@@ -102,12 +102,12 @@ namespace VelbeTo
 			get { return aimRotation; }
 			set
 			{
-				float o = value;
-				while (o < 0)
-					o += MathHelper.TwoPi;
-				while (o > MathHelper.TwoPi)
-					o -= MathHelper.TwoPi;
-				aimRotation = o;
+				float angle = value;
+				while (angle < 0)
+					angle += MathHelper.TwoPi;
+				while (angle > MathHelper.TwoPi)
+					angle -= MathHelper.TwoPi;
+				aimRotation = angle;
 			}
 		}
 

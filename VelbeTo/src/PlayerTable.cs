@@ -278,7 +278,7 @@ namespace VelbeTo
                                    // Hands the gamer in the selected row to the PlayerInfo screen
                                    // so that screen edits that player's setup.
                                    playerInfo.Gamer_t=
-                                        (LocalNetworkGamer)networkComp.TheNetworkSession.LocalGamers[k];
+                                        networkComp.TheNetworkSession.LocalGamers[k];
                                     break;
                                 }
                             }

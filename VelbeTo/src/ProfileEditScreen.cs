@@ -20,9 +20,9 @@ namespace VelbeTo
         private NetworkComponent networkComp;
 
         /// <summary>
-        /// 0x48 is 72, the top used until a gamer count sets a new value.
+        /// The top used until a gamer count sets a new value.
         /// </summary>
-        private int yDrawPosition = 0x48;
+        private int yDrawPosition = 72;
 
         public ProfileEditScreen(Dictionary<string, GameScreen> MenuScreenList)
             : base(MenuScreenList)
@@ -86,15 +86,15 @@ namespace VelbeTo
 
             if (this.networkComp != null)
             {
-                // Panels start at yDrawPosition and step by 0x90 (144); from 0x48 (72), tops land at
+                // Panels start at yDrawPosition and step by 144; from 72, tops land at
                 // 74, 218, 362 and 506, each 140 tall, at x 128 and 1024 wide.
                 int yPos = this.yDrawPosition;
 
                 for (int i = 0; i < 4; i++)
                 {
-                    this.spriteBatch.Draw(this.blank, new Rectangle(0x80, (yPos + 2), 0x400, 140), null, new Color(Color.Gray, (transitionMovementPercent / 100)), 0f, new Vector2(0f, 0f), SpriteEffects.None, 0.3f);
+                    this.spriteBatch.Draw(this.blank, new Rectangle(128, (yPos + 2), 1024, 140), null, new Color(Color.Gray, (transitionMovementPercent / 100)), 0f, new Vector2(0f, 0f), SpriteEffects.None, 0.3f);
 
-                    yPos += 0x90;
+                    yPos += 144;
                 }
             }
         }

@@ -198,19 +198,19 @@ namespace VelbeTo
         public static void LoadLoading(List<SignedInGamer> gamers, AbstractPopupScreen warningScreen,
             ScreenManager screenManager, GameScreen activeScreen)
         {
-            SaveData returnValue = new SaveData();
-            returnValue.screenManager = screenManager;
-            returnValue.loadGamers = gamers;
-            returnValue.activeScreen = activeScreen;
-            returnValue.warningScreen = warningScreen;
+            SaveData loader = new SaveData();
+            loader.screenManager = screenManager;
+            loader.loadGamers = gamers;
+            loader.activeScreen = activeScreen;
+            loader.warningScreen = warningScreen;
 
             warningScreen.CurrentManager.AddScreen(warningScreen);
 
             SaveGameWarning screen = (SaveGameWarning)warningScreen;
             screen.Message = Strings.Loading;
 
-            returnValue.backgroundThread = new Thread(returnValue.LoadDataFromDevice);
-            returnValue.backgroundThread.Start();
+            loader.backgroundThread = new Thread(loader.LoadDataFromDevice);
+            loader.backgroundThread.Start();
         }
         private void LoadDataFromDevice()
         {
@@ -296,8 +296,7 @@ namespace VelbeTo
                 {
                     // A missing profile is thrown as an exception so it takes the same error path
                     // as a device that cannot be opened.
-                    StorageDeviceNotConnectedException ex = new StorageDeviceNotConnectedException("Profile Not Found");
-                    throw ex;
+                    throw new StorageDeviceNotConnectedException("Profile Not Found");
                 }
             }
             catch
@@ -315,10 +314,9 @@ namespace VelbeTo
                 {
                     // Accepting starts a save of this gamer's current data, which creates a new
                     // profile file, and the load loop then waits on that save through pausedData.
-                    List<SignedInGamer> watch = new List<SignedInGamer>();
-                    watch.Add(gamer);
-                    SaveData nextScreen = SaveData.LoadSaving(watch, warningScreen, screenManager);
-                    pausedData = nextScreen;
+                    List<SignedInGamer> gamersToSave = new List<SignedInGamer>();
+                    gamersToSave.Add(gamer);
+                    pausedData = SaveData.LoadSaving(gamersToSave, warningScreen, screenManager);
                 };
                 screen.Cancelled += (object sender, PlayerIndexEventArgs playerIndexEventArgs) =>
                 {
@@ -385,14 +383,13 @@ namespace VelbeTo
 
                 screen.Accepted += (object sender, PlayerIndexEventArgs playerIndexEventArgs) =>
                 {
-                    List<SignedInGamer> watch = new List<SignedInGamer>();
-                    watch.Add(gamer);
+                    List<SignedInGamer> gamersToSave = new List<SignedInGamer>();
+                    gamersToSave.Add(gamer);
                     // Unlike the not-found case, the device is cleared before the new save, so the
                     // save asks for a device and does not write back to the one that just failed
                     // to read.
                     playerTag.Device = null;
-                    SaveData nextScreen = SaveData.LoadSaving(watch, warningScreen, screenManager);
-                    pausedData = nextScreen;
+                    pausedData = SaveData.LoadSaving(gamersToSave, warningScreen, screenManager);
                 };
                 screen.Cancelled += (object sender, PlayerIndexEventArgs playerIndexEventArgs) =>
                 {

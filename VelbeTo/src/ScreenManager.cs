@@ -376,8 +376,8 @@ namespace VelbeTo
             {
                 if (screens[i].GetType() == typeof(MainMenuEntry))
                 {
-                    MenuAudio mainMenu = (MenuAudio)screens[i].Audio;
-                    mainMenu.ClearAudio();
+                    MenuAudio menuAudio = (MenuAudio)screens[i].Audio;
+                    menuAudio.ClearAudio();
                     break;
                 }
             }
@@ -429,18 +429,18 @@ namespace VelbeTo
         /// </summary>
         public bool CheckForMenu()
         {
-            bool noMenu = false;
+            bool menuFound = false;
 
             foreach (GameScreen screen in screens)
             {
                 if (screen.GetType().Name == "MainMenuEntry")
                 {
-                    noMenu = true;
+                    menuFound = true;
                     break;
                 }
             }
 
-            return noMenu;
+            return menuFound;
         }
 
         /// <summary>

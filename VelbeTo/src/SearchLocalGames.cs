@@ -241,12 +241,12 @@ namespace VelbeTo
                     string gameType = "";
                     // The first session property holds the game mode: 0 is Survival and 1 is
                     // FirstToGo. Any other value leaves the type blank.
-                    if (availablesession.SessionProperties[0] == 0)
+                    if (availablesession.SessionProperties[(int)SessionProperty.GameMode] == (int)GameMode.Survival)
                     {
                         gameType = Strings.Survival;
                     }
 
-                    if (availablesession.SessionProperties[0] == 1)
+                    if (availablesession.SessionProperties[(int)SessionProperty.GameMode] == (int)GameMode.FirstToGo)
                     {
                         gameType = Strings.FirstToGo;
                     }

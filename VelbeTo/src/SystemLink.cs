@@ -81,8 +81,8 @@ namespace VelbeTo
                     {
                         // Join goes to the sign-in screen rather than GameTypeSelection, so the
                         // setup is stored on that screen as a search, not as a hosted game.
-                        JoinGameSignIn gameTypeSelection = ((JoinGameSignIn)MenuScreenList_t["JoinGameSignIn"]);
-                        gameTypeSelection.GameSetup = GameSetupType.SystemLinkSearch;
+                        JoinGameSignIn joinGameSignIn = ((JoinGameSignIn)MenuScreenList_t["JoinGameSignIn"]);
+                        joinGameSignIn.GameSetup = GameSetupType.SystemLinkSearch;
                         this.ScreenManager.GameSetupType_t = GameSetupType.SystemLinkSearch;
                     }
 

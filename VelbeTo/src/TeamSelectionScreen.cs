@@ -159,9 +159,9 @@ namespace VelbeTo
                 this.networkComponent = NetworkComponent.FindSessionComponent(this.ScreenManager.Game);
 
                 // Add all the network machines...
-                foreach (NetworkGamer machine in this.networkComponent.TheNetworkSession.AllGamers)
-                    if (!this.Undecided.Contains(machine.Machine)) // If the Undecided team doesn't contain this network machine already...
-                        this.Undecided.Add(machine.Machine);
+                foreach (NetworkGamer gamer in this.networkComponent.TheNetworkSession.AllGamers)
+                    if (!this.Undecided.Contains(gamer.Machine)) // If the Undecided team doesn't contain this network machine already...
+                        this.Undecided.Add(gamer.Machine);
 
                 // The currently selected one is the first of the undecided network players...
                 selectedMachine = Undecided[0];
@@ -185,9 +185,9 @@ namespace VelbeTo
                 Team2.Clear();
 
                 // Add only one of each machine
-                foreach (NetworkGamer machine in this.networkComponent.TheNetworkSession.AllGamers)
-                    if (!gamersmachines.Contains(machine.Machine))
-                        gamersmachines.Add(machine.Machine);
+                foreach (NetworkGamer gamer in this.networkComponent.TheNetworkSession.AllGamers)
+                    if (!gamersmachines.Contains(gamer.Machine))
+                        gamersmachines.Add(gamer.Machine);
 
                 // Assign all the machines from the gamersmachine, planced into the right teams...
                 foreach (NetworkMachine machine in gamersmachines)
@@ -211,9 +211,9 @@ namespace VelbeTo
             // The host puts a machine that joined after the opening in Undecided.
             else
             {
-                foreach (NetworkGamer machine in this.networkComponent.TheNetworkSession.AllGamers)
-                    if (!Undecided.Contains(machine.Machine) && !Team1.Contains(machine.Machine) && !Team2.Contains(machine.Machine))
-                        Undecided.Add(machine.Machine);
+                foreach (NetworkGamer gamer in this.networkComponent.TheNetworkSession.AllGamers)
+                    if (!Undecided.Contains(gamer.Machine) && !Team1.Contains(gamer.Machine) && !Team2.Contains(gamer.Machine))
+                        Undecided.Add(gamer.Machine);
             }
 
             // If nobody else is in the session
@@ -227,13 +227,13 @@ namespace VelbeTo
                 // This check runs every frame, so while the lobby stays empty another message box
                 // may be created on each update.
                 MessageAcceptBox box = MessageAcceptBox.CreateMessageBox(Strings.NotEnoughPlayers, true, true, this.ScreenManager, null, false);
-                box.Accepted += (object e, PlayerIndexEventArgs i) => 
+                box.Accepted += (object sender, PlayerIndexEventArgs e) => 
                 { 
                     // Accepting and cancelling both return to the menu, skipping the entry screen.
                     this.ScreenManager.SkipEntryScreen = true;
                     this.ScreenManager.ForceLoadMenu(); 
                 };
-                box.Cancelled += (object e, PlayerIndexEventArgs i) => 
+                box.Cancelled += (object sender, PlayerIndexEventArgs e) => 
                 { 
                     this.ScreenManager.SkipEntryScreen = true;
                     this.ScreenManager.ForceLoadMenu(); 
@@ -410,20 +410,20 @@ namespace VelbeTo
             }
 
             // Create a newt count
-            int newCount1 = 0;
+            int team1GamerCount = 0;
 
             // For each gamer in Team one...
             foreach (NetworkMachine machine in this.Team1)
                 // increment this instance's count forth
-                newCount1 += machine.Gamers.Count;
+                team1GamerCount += machine.Gamers.Count;
 
             // Create a newt count
-            int newCount2 = 0;
+            int team2GamerCount = 0;
 
             // For each gamer in Team two...
             foreach (NetworkMachine machine in this.Team2)
                 // increment this instance's count forth
-                newCount2 += machine.Gamers.Count;
+                team2GamerCount += machine.Gamers.Count;
 
             // If this session is the host...
             if (this.networkComponent.TheNetworkSession.IsHost == true && this.selectedMachine != null)
@@ -457,7 +457,7 @@ namespace VelbeTo
                         }
                     }
                     // If the machine is undecided, and the right team has room for its players...
-                    else if (Undecided.Contains(selectedMachine) && newCount2 + selectedMachine.Gamers.Count <= 8)
+                    else if (Undecided.Contains(selectedMachine) && team2GamerCount + selectedMachine.Gamers.Count <= 8)
                     {
                         // Move him to the right assigned team
                         Undecided.Remove(selectedMachine);
@@ -508,7 +508,7 @@ namespace VelbeTo
                                 (this.networkComponent.TheNetworkSession.LocalGamers[0], gamer.Id, Team.Undecided);
                         }
                     }
-                    else if (Undecided.Contains(selectedMachine) && newCount1 + selectedMachine.Gamers.Count <= 8)
+                    else if (Undecided.Contains(selectedMachine) && team1GamerCount + selectedMachine.Gamers.Count <= 8)
                     {
                         // Team1 gets the machine only while its gamer total plus this machine's
                         // stays at or below 8.
