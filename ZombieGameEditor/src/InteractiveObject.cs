@@ -132,7 +132,7 @@ namespace ZombieGameEditor
         {
             // The base copy runs first, so animations and ordinary bounds already exist on the
             // target before the interactive shapes are rebuilt on it.
-            InteractiveObject thisInteractiveObject = (InteractiveObject)base.CopyWorldObject(newWorldObject);
+            InteractiveObject newInteractiveObject = (InteractiveObject)base.CopyWorldObject(newWorldObject);
 
             // Shapes are rebuilt rather than shared, so each copy owns its own ObjectShape
             // instances and can register them with its own map.
@@ -140,7 +140,7 @@ namespace ZombieGameEditor
             {
                 if (shape.ThisShapeType != Shape.ShapeType.circle)
                 {
-                    thisInteractiveObject.AddInteractiveBoundsShape(shape.ThisShapeType, shape.Vertecies);
+                    newInteractiveObject.AddInteractiveBoundsShape(shape.ThisShapeType, shape.Vertecies);
                 }
                 else
                 {
@@ -148,15 +148,15 @@ namespace ZombieGameEditor
                     // only Vertecies[0] and Vertecies[4], the two points AddInteractiveBoundsShape
                     // expects for a circle.
                     Vector2[] cVerteceis = { shape.Vertecies[0], shape.Vertecies[4] };
-                    thisInteractiveObject.AddInteractiveBoundsShape(shape.ThisShapeType, cVerteceis);
+                    newInteractiveObject.AddInteractiveBoundsShape(shape.ThisShapeType, cVerteceis);
                 }
             }
 
             // The interactive type is copied last; the base copy leaves it untouched, so without
             // this line it would keep the target's existing value.
-            thisInteractiveObject.interactiveType = this.interactiveType;
+            newInteractiveObject.interactiveType = this.interactiveType;
 
-            return thisInteractiveObject;
+            return newInteractiveObject;
         }
 
         /// <summary>

@@ -240,12 +240,9 @@ namespace ZombieGameEditor
 				// list inside the loop.
 				foreach (SpawnPoint spawnpoint in playerSpawnpoints.ToList())
 				{
-					Rectangle bounds;
-
-					bounds = spawnpoint.WorldBounds;
 					// A player spawnpoint is kept only when its centre lies within the new pixel
 					// bounds; AI spawnpoints and item spawners are not checked.
-					if ((bounds.Center.Y <= mapPixelHeight) && (spawnpoint.WorldBounds.Center.X <= mapPixelWidth))
+					if ((spawnpoint.WorldBounds.Center.Y <= mapPixelHeight) && (spawnpoint.WorldBounds.Center.X <= mapPixelWidth))
 					{
 						continue;
 					}
@@ -346,9 +343,9 @@ namespace ZombieGameEditor
 		{
 			// The +1 skips the border column and row; example with 200-pixel cells: pixel 450 maps
 			// to cell 3. No bounds check, so positions outside the grid throw.
-			int xPixelCoord = ((int)(xPixel / this.collisionCellWidth) + 1);
-			int yPixelCoord = ((int)(yPixel / this.collisionCellHeight) + 1);
-			return collisionCells[xPixelCoord, yPixelCoord];
+			int xCellCoord = ((int)(xPixel / this.collisionCellWidth) + 1);
+			int yCellCoord = ((int)(yPixel / this.collisionCellHeight) + 1);
+			return collisionCells[xCellCoord, yCellCoord];
 		}
 		/// <summary>
 		/// returns the cell at a cell coordinates
@@ -368,30 +365,30 @@ namespace ZombieGameEditor
 		/// <param name="yCellCoord">y cell coord</param>
 		public void collisionTileCoords(float xPixel, float yPixel, ref int xCellCoord, ref int yCellCoord)
 		{
-			int xPixelCoord = ((int)(xPixel / this.collisionCellWidth) + 1);
-			int yPixelCoord = ((int)(yPixel / this.collisionCellHeight) + 1);
+			int xCell = ((int)(xPixel / this.collisionCellWidth) + 1);
+			int yCell = ((int)(yPixel / this.collisionCellHeight) + 1);
 
 			// Unlike collisionTileAt, results are clamped into the grid, so off-map positions
 			// return the nearest edge cell.
-			if (xPixelCoord >= collisionCells.GetLength(0))
+			if (xCell >= collisionCells.GetLength(0))
 			{
-				xPixelCoord = (collisionCells.GetLength(0) - 1);
+				xCell = (collisionCells.GetLength(0) - 1);
 			}
-			else if (xPixelCoord < 0)
+			else if (xCell < 0)
 			{
-				xPixelCoord = 0;
+				xCell = 0;
 			}
-			if (yPixelCoord >= collisionCells.GetLength(1))
+			if (yCell >= collisionCells.GetLength(1))
 			{
-				yPixelCoord = (collisionCells.GetLength(1) - 1);
+				yCell = (collisionCells.GetLength(1) - 1);
 			}
-			else if (yPixelCoord < 0)
+			else if (yCell < 0)
 			{
-				yPixelCoord = 0;
+				yCell = 0;
 			}	
 
-			xCellCoord = xPixelCoord;
-			yCellCoord = yPixelCoord;
+			xCellCoord = xCell;
+			yCellCoord = yCell;
 		}
 		/// <summary>
 		/// Returns the x and y coords as a vector

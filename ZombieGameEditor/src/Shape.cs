@@ -131,10 +131,10 @@ namespace ZombieGameEditor
         [ContentSerializerIgnore]
         public VertexPositionColor[] DrawableVertecies {
             get {
-                VertexPositionColor[] dewVertecies = new VertexPositionColor[this.drawableVertexs.Length];
+                VertexPositionColor[] vertices = new VertexPositionColor[this.drawableVertexs.Length];
                 if (thisShapeType != ShapeType.circle) {
                     for (int i = 0; i < this.drawableVertexs.Length; i++) {
-                        dewVertecies[i] = new VertexPositionColor(this.drawableVertexs[i].Position + new Vector3(this.center, 0), this.drawableVertexs[i].Color);
+                        vertices[i] = new VertexPositionColor(this.drawableVertexs[i].Position + new Vector3(this.center, 0), this.drawableVertexs[i].Color);
                     }
                 }
                 else {
@@ -142,10 +142,10 @@ namespace ZombieGameEditor
 
                         // Circle triangles are built around the local origin, so both center and
                         // the circle's offset in slot 4 are added.
-                        dewVertecies[i] = new VertexPositionColor(this.drawableVertexs[i].Position + new Vector3(this.center, 0) + this.vertexs[4].Position, this.drawableVertexs[i].Color);
+                        vertices[i] = new VertexPositionColor(this.drawableVertexs[i].Position + new Vector3(this.center, 0) + this.vertexs[4].Position, this.drawableVertexs[i].Color);
                     }
                 }
-                return dewVertecies;
+                return vertices;
             }
         }
         [ContentSerializerIgnore]
@@ -265,7 +265,7 @@ namespace ZombieGameEditor
                 // Radius is read before vertexs is replaced, because the replacement throws away
                 // the input points.
                 float radius = this.vertexs[0].Position.Length();
-                Vector3 origin1 = this.vertexs[1].Position;
+                Vector3 circleOffset = this.vertexs[1].Position;
                 this.vertexs = new VertexPositionColor[5];
                 this.vectors = new Vector3[4];
                 this.normalVectors = new Vector3[4];
@@ -273,7 +273,7 @@ namespace ZombieGameEditor
                 this.vertexs[1] = new VertexPositionColor(new Vector3(0, -radius, 0), color);
                 this.vertexs[2] = new VertexPositionColor(new Vector3(-radius, 0, 0), color);
                 this.vertexs[3] = new VertexPositionColor(new Vector3(0, radius, 0), color);
-                this.vertexs[4] = new VertexPositionColor(origin1, color);
+                this.vertexs[4] = new VertexPositionColor(circleOffset, color);
             }
             #endregion
 
@@ -320,7 +320,7 @@ namespace ZombieGameEditor
                     throw new Exception("expecting two vertices");
                 }
                 float radius = this.vertexs[0].Position.Length();
-                Vector3 origin1 = this.vertexs[1].Position;
+                Vector3 circleOffset = this.vertexs[1].Position;
                 this.vertexs = new VertexPositionColor[5];
                 this.vectors = new Vector3[4];
                 this.normalVectors = new Vector3[4];
@@ -328,7 +328,7 @@ namespace ZombieGameEditor
                 this.vertexs[1] = new VertexPositionColor(new Vector3(0, -radius, 0), Color.White);
                 this.vertexs[2] = new VertexPositionColor(new Vector3(-radius, 0, 0), Color.White);
                 this.vertexs[3] = new VertexPositionColor(new Vector3(0, radius, 0), Color.White);
-                this.vertexs[4] = new VertexPositionColor(origin1, Color.White);
+                this.vertexs[4] = new VertexPositionColor(circleOffset, Color.White);
             }
             #endregion
 
@@ -733,11 +733,11 @@ namespace ZombieGameEditor
                 // numPrimitives gives the number of wedges in the circle, and each wedge needs 3
                 // vertices.
                 drawableVertexs = new VertexPositionColor[this.numPrimitives * 3];
-                float PI = (float)2 * (float)Math.PI, angle = PI / numPrimitives;
+                float twoPi = 2 * (float)Math.PI, angle = twoPi / numPrimitives;
                 int i = 0;
                 // Float stepping can add one extra pass; the bound of numPrimitives*3 slots relies
                 // on the loop ending at exactly numPrimitives passes.
-                for (float radpoint = 0; radpoint < PI; radpoint += angle, i += 3) {
+                for (float radpoint = 0; radpoint < twoPi; radpoint += angle, i += 3) {
                     // Each wedge starts at vertexs[0], the point (radius,0), not at the circle's
                     // middle.
                     this.drawableVertexs[i] = this.vertexs[0];

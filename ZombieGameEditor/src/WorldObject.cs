@@ -234,8 +234,8 @@ namespace ZombieGameEditor
         {
            // The radius is half the frame's diagonal, so it reaches the corners: a 30 by 40 frame
            // gives a 15 by 20 half-vector and a radius of 25.
-           Vector2 temp = new Vector2(frameSize.X / 2, frameSize.Y/2);
-           circleRadius = temp.Length();
+           Vector2 halfSize = new Vector2(frameSize.X / 2, frameSize.Y/2);
+           circleRadius = halfSize.Length();
         }
 
         #endregion
@@ -391,9 +391,9 @@ namespace ZombieGameEditor
             this.frameIdsInTileSheet.Remove(frame.ID);
             this.objectFrames.Remove(frame);
 
-            foreach (Animation equalAnimation in this.animations.Values)
+            foreach (Animation animation in this.animations.Values)
             {
-                equalAnimation.FrameOrder.RemoveAll(equalFrame => equalFrame == frame.ID);
+                animation.FrameOrder.RemoveAll(frameId => frameId == frame.ID);
             }
 
         }
@@ -433,11 +433,11 @@ namespace ZombieGameEditor
             this.animations = original.Animations;
             this.currentAnimationKey = original.currentAnimationKey;
 
-            foreach (Animation origin in animations.Values)
+            foreach (Animation animation in animations.Values)
             {
                 // Each animation is rebound to this object, so the original's animations now point
                 // here as well, because the dictionary is shared.
-                origin.WObject = this;
+                animation.WObject = this;
             }
 
             // The check uses the runtime type name exactly, so a subclass of Item takes the other
